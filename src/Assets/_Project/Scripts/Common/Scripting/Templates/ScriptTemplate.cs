@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Assets._Project.Scripts.Common.Scripting.Templates {
+    class ScriptTemplate {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALVETIX.Common.Scripting
+{
+    public class PlatformInfo
+    {
+        public string Name { get; set; }
+    }
+}

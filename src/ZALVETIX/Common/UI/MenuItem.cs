@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ZALVETIX.Common.UI {
+    public class EventItem : MonoBehaviour {
+    }
+
+    public class EventActionArgs : System.EventArgs {
+    }
+}
