@@ -1,11 +1,25 @@
 using System;
+using ZALVETIX.Common.GameObjects;
+using ZALVETIX.Common.Input.Utility;
 using ZALVETIX.Common.UI;
+using TMPro;
 using UnityEngine;
+using Zenject;
 
 namespace ZALVETIX.Desktop.UI
 {
     public class DesktopMenu : MonoBehaviour, IPlatformDependentMenu
     {
+        private const float Spacing = 0.12f;
+        private GestureManager Gestures { get; set; }
+        private bool Shown { get; set; } = true;
+
+        [Inject]
+        public void InstallDependencies(GestureManager gestures)
+        {
+            Gestures = gestures;
+        }
+
         // Use this for initialization
         private void Start()
         {
@@ -15,22 +29,42 @@ namespace ZALVETIX.Desktop.UI
 
         public void AddMenuItem(string menuItemName, Action action)
         {
-            throw new NotImplementedException();
+            var item = GameObject.CreatePrimitive(PrimitiveType.Cube);
+            item.name = menuItemName;
+            item.transform.SetParent(transform, false);
+            item.transform.localScale = new Vector3(0.3f, 0.1f, 0.01f);
+            item.transform.localPosition = Vector3.down * Spacing * (transform.childCount - 1);
+            item.AddComponent<TextMeshPro>().text = menuItemName;
+            var click = item.AddComponent<OnClickEvent>();
+            click.ClickAction = action;
+            click.SetDependencies(Gestures);
+            item.SetActive(Shown);
         }
 
         public void RemoveMenuItem(string menuItemName)
         {
-            throw new NotImplementedException();
+            var item = transform.Find(menuItemName);
+            if (item != null)
+            {
+                Destroy(item.gameObject);
+            }
         }
 
         public void ClearMenu()
         {
-            throw new NotImplementedException();
+            for (var i = 0; i < transform.childCount; i++)
+            {
+                Destroy(transform.GetChild(i).gameObject);
+            }
         }
 
         public void ShowMenu(bool showMenu)
         {
-            throw new NotImplementedException();
+            Shown = showMenu;
+            for (var i = 0; i < transform.childCount; i++)
+            {
+                transform.GetChild(i).gameObject.SetActive(showMenu);
+            }
         }
 
         #endregion Implementation of IMenu

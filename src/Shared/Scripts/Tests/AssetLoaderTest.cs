@@ -4,7 +4,6 @@ using ZALVETIX.Common.UI;
 using UnityEngine;
 using ZALVETIX.Common.Scripting;
 using ZALVETIX.Common.GameObjects.Factories;
-using ZALVETIX.Common.GameObjects.UI;
 using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.Persistence;
 using Zenject;

@@ -63,6 +63,7 @@ namespace ZALVETIX.Common.Scripting.API
 
             inScriptMenu.AddImageMenuItem(imageAsset.Image, () =>
             {
+                Engine.Invoke(callback);
             });
         }
 

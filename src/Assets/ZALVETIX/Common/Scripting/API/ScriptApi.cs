@@ -12,6 +12,8 @@ using UnityEngine;
 
 namespace ZALVETIX.Common.Scripting.API
 {
+    using Input = UnityEngine.Input;
+
     internal class ScriptApi
     {
         public static void SetMouseFree(bool free)

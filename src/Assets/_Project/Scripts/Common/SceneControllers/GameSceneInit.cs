@@ -1,4 +1,5 @@
 using Core.Utilities;
+using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.Scripting;
 using UnityEngine;
 

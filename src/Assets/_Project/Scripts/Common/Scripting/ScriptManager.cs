@@ -211,6 +211,7 @@ namespace ZALVETIX.Common.Scripting {
             Debug.Log("Running loaded script");
             IsScriptRunning = true;
             Engine = new Engine();
+            ScriptApiUI.SetDependencies(Engine, LoadedAssets, InScriptMenuFactory, PortableMenuFactory, PortableMenuItemFactory);
             _setupScript = false;
             _startedScript = false;
             AddMethods();

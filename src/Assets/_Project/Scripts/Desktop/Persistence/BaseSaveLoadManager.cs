@@ -10,6 +10,7 @@ using ZALVETIX.Common.GameObjects.Factories;
 using ZALVETIX.Common.Input.Utility;
 using ZALVETIX.Common.Persistence;
 using ZALVETIX.Common.Scripting;
+using ZALVETIX.Common.Scripting.API;
 using ZALVETIX.Common.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,7 +23,7 @@ namespace ZALVETIX.Desktop.Persistence
     {
         private string ScriptId { get; set; }
 
-        private Dictionary<string, string> AssetMapping { get; set; }
+        private Dictionary<string, string> AssetMapping { get; set; } = new Dictionary<string, string>();
 
         private IPlatformDependentAssetLoader AssetLoader { get; set; }
 
@@ -38,7 +39,10 @@ namespace ZALVETIX.Desktop.Persistence
         /// <summary>
         /// These are strings that map to a function that generates a primitive based on whatever the save data contains.
         /// </summary>
-        private Dictionary<string, Func<string, Vector3, Vector3, Vector3, GameObject>> Primitives { get; set; }
+        private Dictionary<string, Func<string, Vector3, Vector3, Vector3, GameObject>> Primitives { get; set; } = new Dictionary<string, Func<string, Vector3, Vector3, Vector3, GameObject>>
+        {
+            { "Cube", ScriptApi.CreateCube }, { "Sphere", ScriptApi.CreateSphere }, { "Plane", ScriptApi.CreatePlane }, { "Cylinder", ScriptApi.CreateCylinder }
+        };
 
         [Inject]
         public void InstallDependencies(GestureManager gestures, IPlatformDependentAssetLoader assetLoader, ExhibitBoxFactory exhibitBoxFactory)
@@ -61,6 +65,7 @@ namespace ZALVETIX.Desktop.Persistence
             //Cache
             CreateDirectory(BasePath, ScriptsSuffix, ScriptId, CacheSuffix);
             CreateDirectory(BasePath, ScriptsSuffix, ScriptId, SaveDataSiffux);
+            LoadAssetMapping();
 
             //Description
             File.WriteAllText(Path.Combine(scriptPath, "description.txt"), script.Description);

@@ -7,7 +7,6 @@ using ZALVETIX.Common.AssetLoader;
 using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.GameObjects.Factories;
 using ZALVETIX.Common.Persistence;
-using ZALVETIX.Common.Resources;
 using ZALVETIX.Common.Scripting.Loader;
 using ZALVETIX.Common.UI;
 using UnityEngine;

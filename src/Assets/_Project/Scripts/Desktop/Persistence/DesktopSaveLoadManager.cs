@@ -1,0 +1,6 @@
+namespace ZALVETIX.Desktop.Persistence
+{
+    public class DesktopSaveLoadManager : BaseSaveLoadManager
+    {
+    }
+}

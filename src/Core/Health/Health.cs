@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Core.Health
+{
+    public class Health : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZALVETIX.Common.Scripting
+{
+    public class EventParam
+    {
+    }
+}

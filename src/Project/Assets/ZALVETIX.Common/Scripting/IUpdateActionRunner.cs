@@ -1,0 +1,9 @@
+using System;
+
+namespace ZALVETIX.Common.Scripting
+{
+    public interface IUpdateActionRunner
+    {
+        void AddUpdateAction(Action<float> updateAction);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace ZALVETIX.Shared
+{
+    public class Edge : MonoBehaviour
+    {
+    }
+}

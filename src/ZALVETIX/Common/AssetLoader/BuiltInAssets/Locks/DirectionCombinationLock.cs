@@ -1,0 +1,6 @@
+namespace ZALVETIX.Common.AssetLoader.BuiltInAssets.Locks
+{
+    public class DirectionCombinationLock : Lock
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ZALVETIX.Common.AssetLoader
+{
+    public interface IAsset
+    {
+        string Name { get; set; }
+
+        GameObject Instantiate(string name);
+    }
+}

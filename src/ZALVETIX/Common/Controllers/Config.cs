@@ -1,0 +1,7 @@
+namespace ZALVETIX.Common.Controllers
+{
+    public static class Config
+    {
+        public static string BaseUrl { get; set; }
+    }
+}

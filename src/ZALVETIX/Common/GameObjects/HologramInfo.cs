@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ZALVETIX.Common.GameObjects
+{
+    public class HologramInfo : MonoBehaviour
+    {
+        public string Name;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ZALVETIX.Common.Input
+{
+    public interface IPlatformInput
+    {
+        Ray GetRay();
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+namespace ZALVETIX.Common.UI.InScriptMenu {
+    public interface IInScriptMenu {
+        void AddImageMenuItem(Texture2D image, Action action);
+    }
+}

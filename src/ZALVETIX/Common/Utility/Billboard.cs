@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace ZALVETIX.Common.Utility
+{
+    public enum PivotAxis
+    {
+        Free,
+        X,
+        Y
+    }
+
+    public class Billboard : MonoBehaviour
+    {
+        public PivotAxis PivotAxis = PivotAxis.Free;
+
+        // Keeps the object's forward pointing away from the camera, turning only about the pivot axis
+        private void Update()
+        {
+            var direction = transform.position - Camera.main.transform.position;
+            if (PivotAxis == PivotAxis.X)
+            {
+                direction.x = 0f;
+            }
+            if (PivotAxis == PivotAxis.Y)
+            {
+                direction.y = 0f;
+            }
+            transform.rotation = Quaternion.LookRotation(direction);
+        }
+    }
+}
