@@ -82,6 +82,7 @@ namespace ZALVETIX.Desktop
 
         private static void Fill(Scene scene, LoadSceneMode mode)
         {
+            Debug.Log($"Scene {scene.name} loaded");
             var camera = new GameObject("Main Camera") { tag = "MainCamera" };
             camera.AddComponent<Camera>();
             var roots = new List<GameObject> { camera };

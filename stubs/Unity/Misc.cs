@@ -21,7 +21,7 @@ namespace UnityEngine
         static void Write(LogType type, object message, string stackTrace = "")
         {
             var text = message?.ToString() ?? "Null";
-            Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
+            Console.WriteLine(type == LogType.Log ? text : type + ": " + text + (type == LogType.Exception ? "\n" + stackTrace : ""));
             Application.Raise(text, stackTrace, type);
         }
 

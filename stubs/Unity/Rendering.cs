@@ -24,12 +24,13 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
 
-        // The renderer's own copy of its material, made on first access
+        // The renderer's own copy of its material (a new default one if it has none), made on first access
         public Material material
         {
             get
             {
-                if (!Own && !(sharedMaterial is null)) sharedMaterial = new Material(sharedMaterial);
+                if (sharedMaterial is null) sharedMaterial = new Material(Shader.Find("Standard"));
+                else if (!Own) sharedMaterial = new Material(sharedMaterial);
                 Own = true;
                 return sharedMaterial;
             }
