@@ -31,6 +31,7 @@ namespace ZALVETIX.Desktop
         public static Type ProjectLoaderType = typeof(ApiKeyProjectLoader);
 
         private static List<object> Services;
+        private static List<object> SceneObjects;
         private static GameObject ContentTemplate;
 
         // <dataPath> <persistentDataPath> <baseUrl> [--qr IMAGE | --screen-qr IMAGE | --static]
@@ -74,6 +75,7 @@ namespace ZALVETIX.Desktop
             };
             Services.AddRange(DesktopPrefabs.Factories());
             ContentTemplate = DesktopPrefabs.Content();
+            SceneObjects = new List<object>();
             Inject(new[] { services });
 
             SceneManager.sceneLoaded -= Fill;
@@ -86,7 +88,7 @@ namespace ZALVETIX.Desktop
             var camera = new GameObject("Main Camera") { tag = "MainCamera" };
             camera.AddComponent<Camera>();
             var roots = new List<GameObject> { camera };
-            var local = new List<object>();
+            SceneObjects = new List<object>();
             T Add<T>(string name) where T : Component
             {
                 var go = new GameObject(name);
@@ -96,7 +98,8 @@ namespace ZALVETIX.Desktop
 
             if (scene.name == "Game")
             {
-                var logger = Child(camera, "OnScreenLogger");
+                var logger = new GameObject("OnScreenLogger");
+                logger.transform.parent = camera.transform;
                 logger.SetActive(false);
                 logger.AddComponent<OnScreenLogger>();
                 var cursor = GameObject.CreatePrimitive(PrimitiveType.Quad);
@@ -110,10 +113,13 @@ namespace ZALVETIX.Desktop
                 manager.MainCamera = camera.GetComponent<Camera>();
                 manager.gameObject.AddComponent<GameSceneInit>().scriptManager = manager;
                 Add<Anchor>("Anchor");
+                Add<HoloToolkit.Unity.CalibrationSpace>("CalibrationSpace");
                 Add<VideoRecorder>("VideoRecorder").gameObject.AddComponent<CaptureFromScreen>();
                 roots.Add(Object.Instantiate(ContentTemplate));
                 Add<ScriptApiPrefabs>("ScriptApiPrefabs");
-                local.Add(new MenuManager(Add<DesktopMenu>("DesktopMenu")));
+                var menu = Add<DesktopMenu>("DesktopMenu");
+                menu.transform.position = new Vector3(-0.5f, 0, 1.5f);
+                SceneObjects.Add(new MenuManager(menu));
             }
             else
             {
@@ -122,25 +128,18 @@ namespace ZALVETIX.Desktop
                     new GameObject("PersistentSettings").AddComponent<PersistentSettings>();
                 }
                 var loader = Add<ScriptLoader>("ScriptLoader");
-                local.Add(loader.gameObject.AddComponent(ProjectLoaderType));
-                local.Add(Add<DesktopScriptMenu>("ScriptMenu"));
-                local.Add(Add<CacheManager>("CacheManager"));
+                SceneObjects.Add(loader.gameObject.AddComponent(ProjectLoaderType));
+                SceneObjects.Add(Add<DesktopScriptMenu>("ScriptMenu"));
+                SceneObjects.Add(Add<CacheManager>("CacheManager"));
             }
-            Inject(roots, local);
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go;
+            Inject(roots);
         }
 
         // Sets every [Inject] field and property and calls every [Inject] method of the MonoBehaviours under the roots,
-        // each value being the first service or scene object of an assignable type
-        public static void Inject(IEnumerable<GameObject> roots, IEnumerable<object> sceneObjects = null)
+        // each value being the first object of an assignable type among the current scene's objects and the services
+        public static void Inject(IEnumerable<GameObject> roots)
         {
-            var known = (sceneObjects ?? new object[0]).Concat(Services).ToList();
+            var known = SceneObjects.Concat(Services).ToList();
             object Resolve(Type type) => known.FirstOrDefault(type.IsInstanceOfType);
             const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
             foreach (var target in roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).ToList())

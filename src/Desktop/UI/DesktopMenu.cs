@@ -33,7 +33,8 @@ namespace ZALVETIX.Desktop.UI
             item.name = menuItemName;
             item.transform.SetParent(transform, false);
             item.transform.localScale = new Vector3(0.3f, 0.1f, 0.01f);
-            item.transform.localPosition = Vector3.down * Spacing * (transform.childCount - 1);
+            var count = transform.childCount;
+            item.transform.localPosition = count > 1 ? transform.GetChild(count - 2).localPosition + Vector3.down * Spacing : Vector3.zero;
             item.AddComponent<TextMeshPro>().text = menuItemName;
             var click = item.AddComponent<OnClickEvent>();
             click.ClickAction = action;

@@ -53,6 +53,7 @@ namespace ZALVETIX.Desktop.UI
         public void AddScript(Script script)
         {
             Scripts.Add(script);
+            Debug.Log($"Script menu: added {script.Name}");
             var scriptMenuItemObj = ScriptMenuItemFactory.Create();
             var scriptMenuItem = scriptMenuItemObj.GetComponent<IScriptMenuItem>();
             scriptMenuItem.SetScript(script);

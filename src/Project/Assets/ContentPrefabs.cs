@@ -132,7 +132,7 @@ namespace Assets
             SynFlattened = SynList.Aggregate(SynFlattened, (current, nameArray) => current.Concat(nameArray).ToArray());
 
             //Find closest match within names + syns
-            var closestMatch = StringProcessing.FindClosestString(name, SynFlattened);
+            var closestMatch = StringProcessing.FindClosestString(name, SynFlattened.Concat(objectsByName.Keys).ToArray());
 
             //Return item
             var kvp = objectsByName.FirstOrDefault(pair => {

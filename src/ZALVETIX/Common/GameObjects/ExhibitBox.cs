@@ -8,6 +8,12 @@ namespace ZALVETIX.Common.GameObjects
 
         public bool Editable { get; private set; }
 
+        // Boxes live under the scene's anchor (saved, removed and destroyed from there)
+        private void Awake()
+        {
+            transform.parent = FindObjectOfType<Persistence.Anchor>()?.transform;
+        }
+
         public void SetObject(GameObject obj)
         {
             Object = obj;

@@ -158,7 +158,7 @@ namespace ZALVETIX.Common.Persistence
                 //Geometry is in url/bin.bin
                 var baseUrl = AbsoluteUriPath(url);
 
-                var folder = AbsoluteUriPath(filePath).Replace("file:///", string.Empty).Replace("%20", " ");
+                var folder = new Uri(AbsoluteUriPath(filePath)).LocalPath;
 
                 foreach (var dependency in dependencies)
                 {

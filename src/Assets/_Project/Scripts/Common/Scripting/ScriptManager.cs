@@ -337,7 +337,7 @@ namespace ZALVETIX.Common.Scripting {
 
             var newCol = obj.AddComponent<BoxCollider>();
             newCol.size = combinedBounds.size;
-            newCol.center = combinedBounds.center;
+            newCol.center = obj.transform.InverseTransformPoint(combinedBounds.center);
 
             return newCol;
         }
