@@ -1,4 +1,3 @@
-using System.Linq;
 using Assets;
 using Core.Health;
 using HoloToolkit.Unity;
@@ -15,7 +14,7 @@ namespace Tests
 {
     public class ContentTests
     {
-        private const string Player = "function setup(){ setPlayerHealth(100); e = createCube('e', newVector(0,0,3), newVector(0,0,0), newVector(0.5,0.5,0.5)); setEnemyHealth(e, 25); } ";
+        private const string Fight = "function setup(){ setPlayerHealth(100); e = createCube('e', newVector(0,0,3), newVector(0,0,0), newVector(0.5,0.5,0.5)); setEnemyHealth(e, 25); } ";
 
         private static void Input(params string[] lines)
         {
@@ -63,7 +62,7 @@ namespace Tests
         [Fact]
         public void EnemyApproachesAndAttacksThePlayerWithItsBarFacingTheCamera()
         {
-            TestHost.RunScript(Player + "function start(){ setEnemyHealthPosition(e, 0, 1, 0); attackPlayer(e, 10, 2, 3); }");
+            TestHost.RunScript(Fight + "function start(){ setEnemyHealthPosition(e, 0, 1, 0); attackPlayer(e, 10, 2, 3); }");
             Assert.True(TestHost.Until(() => (double)TestHost.Eval("getPlayerHealth()") <= 80));
             var enemy = GameObject.Find("e").transform;
             Assert.InRange(enemy.position.z, 0.9f, 1.01f);
@@ -75,7 +74,7 @@ namespace Tests
         [Fact]
         public void EnemyDyingSpawnsItsDeathEffect()
         {
-            TestHost.RunScript(Player + "function start(){ setEnemyOnDeathEffect(e, 'explode'); disableEnemyHealthDisplay(e); }");
+            TestHost.RunScript(Fight + "function start(){ setEnemyOnDeathEffect(e, 'explode'); disableEnemyHealthDisplay(e); }");
             GameObject.Find("e").GetComponent<Enemy>().Damage(20);
             Assert.Equal(5d, TestHost.Eval("getEnemyHealth(e)"));
             GameObject.Find("e").GetComponent<Enemy>().Damage(20);
@@ -87,7 +86,7 @@ namespace Tests
         [Fact]
         public void FiredBulletDamagesTheEnemyShowsItsHitEffectAndGoes()
         {
-            TestHost.RunScript(Player + "function start(){ b = bullet(); hitEffect(b, 'smoke'); projectileDamage(b, 10); fire(b); }");
+            TestHost.RunScript(Fight + "function start(){ b = bullet(); hitEffect(b, 'smoke'); projectileDamage(b, 10); fire(b); }");
             TestHost.Frames(2);
             Assert.Equal(15d, TestHost.Eval("getEnemyHealth(e)"));
             Assert.NotNull(GameObject.Find("EffectSmoke(Clone)"));
@@ -97,7 +96,7 @@ namespace Tests
         [Fact]
         public void ProjectileSparesItsOwnSideAndEndsWithItsLifespan()
         {
-            TestHost.RunScript(Player + "function start(){ f = fireball(); f.transform.position = newVector(5,0,0); projectileLifespan(f, 0.5); projectileSpeed(f, 2); fire(f); }");
+            TestHost.RunScript(Fight + "function start(){ f = fireball(); f.transform.position = newVector(5,0,0); projectileLifespan(f, 0.5); projectileSpeed(f, 2); fire(f); }");
             var enemy = GameObject.Find("e").GetComponent<Enemy>();
             ScriptApiContent.FireProjectile(new Vector3(0, 0, 2.9f), Vector3.forward, ContentPrefabs.Instance.ProjectileBullet, null, null, enemy.alignmentProvider);
             TestHost.Frames(15);
@@ -125,8 +124,7 @@ namespace Tests
             Assert.True(TestHost.Until(() => (bool)TestHost.Eval("m.transform.childCount == 2")));
             Input("click", "move 0 -11.46", "click");
             Assert.Equal("hi,pic", TestHost.Eval("said.join()"));
-            TestHost.Eval("minimize(m)");
-            Assert.False(GameObject.Find("PortableMenuItem(Clone)").activeInHierarchy);
+            Assert.Equal(false, TestHost.Eval("minimize(m); m.transform.GetChild(0).gameObject.activeSelf"));
             TestHost.Eval("showLog(); log('shown line')");
             Assert.Contains("shown line", Camera.main.GetComponentInChildren<TextMeshPro>().text);
             TestHost.Eval("hideLog()");
