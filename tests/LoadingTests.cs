@@ -3,7 +3,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Assets._Project.Scripts.Common.SceneControllers;
 using Assets._Project.Scripts.Common.Scripting.Loader;
 using Assets._Test;
@@ -64,18 +63,7 @@ namespace Tests
 
         private static string Index(params string[] items) => "{\"menuItems\":[" + string.Join(",", items) + "]}";
 
-        // Steps frames with short sleeps (downloads take real time), at most five seconds
-        private static bool Wait(Func<bool> condition)
-        {
-            for (var i = 0; i < 500 && !condition(); i++)
-            {
-                Host.Step();
-                Thread.Sleep(10);
-            }
-            return condition();
-        }
-
-        private static bool Ran(string value) => Wait(() => SceneManager.GetActiveScene().name == "Game"
+        private static bool Ran(string value) => TestHost.Until(() => SceneManager.GetActiveScene().name == "Game"
             && ScriptManager.Instance.Engine != null && value.Equals(TestHost.Eval("typeof ran == 'undefined' ? null : ran")));
 
         [Fact]
@@ -84,7 +72,7 @@ namespace Tests
             Begin();
             OpenIndex(Index(Item("Zed", "local:Zed.js", "Desktop"), Item("Alpha", "local:Alpha.js", "HoloLens", 10, 30),
                 Item("Web", "http://127.0.0.1:9/Web.js", "WindowsMixedReality"), Item("Gone", "local:none.js", "Desktop"), Item("Phone", "local:Phone.js", "Android")));
-            Assert.True(Wait(() => Items().Length == 3));
+            Assert.True(TestHost.Until(() => Items().Length == 3));
             var items = Items().ToDictionary(i => i.GetScript().Name);
             Assert.Equal(new[] { "Alpha", "Web", "Zed" }, items.Keys.OrderBy(k => k));
             var alpha = items["Alpha"];
@@ -94,7 +82,7 @@ namespace Tests
             Assert.Equal(0.2f / 3, alpha.ThumbnailObject.transform.localScale.x, 3);
             Assert.Equal(0.1f, items["Zed"].ThumbnailObject.transform.localScale.y, 3);
             Assert.All(items.Values, i => Assert.Equal(2f, i.transform.localPosition.magnitude, 3));
-            Assert.Equal(3, items.Values.Select(i => i.transform.position.x).Distinct().Count());
+            Assert.Equal(new[] { "Alpha", "Web", "Zed" }, Items().OrderBy(i => i.transform.localPosition.x).Select(i => i.GetScript().Name));
         }
 
         [Theory]
@@ -154,7 +142,7 @@ namespace Tests
             var log = new StringWriter();
             Console.SetOut(log);
             OpenIndex(Index(Item("mixes/mixscript/Q", "local:mixes/mixscript/Q.js", "Desktop")));
-            Assert.True(runCode ? Ran("mixes/mixscript/Q0") : Wait(() => Items().Length == 1));
+            Assert.True(runCode ? Ran("mixes/mixscript/Q0") : TestHost.Until(() => Items().Length == 1));
             Console.SetOut(stdout);
             Host.ScreenImage = null;
             BarcodeScanner.Scanner.Scanner.ImagePath = null;
@@ -167,7 +155,7 @@ namespace Tests
             TestHost.Start("Start", typeof(QRCodeProjectLoader));
             TestHost.Frames(2);
             Object.FindObjectOfType<QRCodeProjectLoader>().ClickBack();
-            Assert.True(Wait(() => SceneManager.GetActiveScene().name == "Boot"));
+            Assert.True(TestHost.Until(() => SceneManager.GetActiveScene().name == "Boot"));
         }
 
         [Fact]
@@ -175,12 +163,12 @@ namespace Tests
         {
             Begin();
             OpenIndex(Index(Item("A", "local:A.js", "Desktop"), Item("B", "local:B.js", "Desktop")));
-            Assert.True(Wait(() => Items().Length == 2));
+            Assert.True(TestHost.Until(() => Items().Length == 2));
             TestHost.Frames(1);
             var picked = Items().Single(i => i.RunButton == Object.FindObjectOfType<GestureManager>().GetCurrentHitObject());
             var other = Items().Single(i => i != picked);
             Host.Input("click");
-            Assert.True(Wait(() => !other.Display.activeSelf));
+            Assert.True(TestHost.Until(() => !other.Display.activeSelf));
             Assert.True(picked.Display.activeSelf);
             Assert.True(Ran(picked.GetScript().Name + "1"));
             Assert.Same(picked.GetScript(), PersistentSettings.Instance.CurrentScript);
@@ -201,12 +189,12 @@ namespace Tests
         {
             Begin();
             OpenIndex(Index(Item("P", "local:P.js", "Desktop")));
-            Assert.True(Wait(() => Items().Length == 1));
+            Assert.True(TestHost.Until(() => Items().Length == 1));
             var menu = Object.FindObjectOfType<DesktopScriptMenu>();
             var factory = typeof(DesktopScriptMenu).GetProperty("ScriptPageFactory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
             MenuTransitions.TiledScriptsToSingleScriptPage(menu, menu.GetComponent<ObjectCollection>(), Items()[0].gameObject, (ScriptPageFactory)factory);
             DesktopScriptPage page = null;
-            Assert.True(Wait(() => (page = Object.FindObjectOfType<DesktopScriptPage>()) != null));
+            Assert.True(TestHost.Until(() => (page = Object.FindObjectOfType<DesktopScriptPage>()) != null));
             Assert.Same(page.Script.Thumbnail, page.ThumbnailArea.GetComponent<Renderer>().material.mainTexture);
             page.RunScript();
             Assert.True(Ran("P1"));
@@ -254,7 +242,7 @@ namespace Tests
                 zip.CreateEntryFromFile(D("pic.png"), "logo.png");
             }
             test.LoadAssetBundleFromUrl(new Uri(D("b.zip")).AbsoluteUri);
-            Assert.True(Wait(() => GameObject.Find("logo(Clone)") != null));
+            Assert.True(TestHost.Until(() => GameObject.Find("logo(Clone)") != null));
         }
     }
 }

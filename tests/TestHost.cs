@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using ZALVETIX.Common.Scripting;
@@ -49,12 +50,13 @@ namespace Tests
             }
         }
 
-        // Steps frames until the condition holds (at most ten seconds of game time)
+        // Steps frames, with short sleeps for downloads, until the condition holds (at most ten seconds of game time)
         public static bool Until(Func<bool> condition)
         {
             for (var i = 0; i < 600 && !condition(); i++)
             {
                 Host.Step();
+                Thread.Sleep(5);
             }
             return condition();
         }

@@ -55,6 +55,7 @@ namespace ZALVETIX.Desktop.UI
             Scripts.Add(script);
             Debug.Log($"Script menu: added {script.Name}");
             var scriptMenuItemObj = ScriptMenuItemFactory.Create();
+            scriptMenuItemObj.name = script.Name;
             var scriptMenuItem = scriptMenuItemObj.GetComponent<IScriptMenuItem>();
             scriptMenuItem.SetScript(script);
 
