@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -32,17 +31,6 @@ namespace Tests
         }
 
         private static string Png(string name, int width) => Url(name, new Texture2D(width, 2).EncodeToPNG());
-
-        // Steps frames while file:// loads finish on other threads
-        private static bool Wait(Func<bool> condition)
-        {
-            for (var i = 0; i < 500 && !condition(); i++)
-            {
-                TestHost.Frames(1);
-                Thread.Sleep(2);
-            }
-            return condition();
-        }
 
         private static T Get<T>(string name) => GameObject.Find(name).GetComponentInChildren<T>();
 
@@ -79,7 +67,7 @@ namespace Tests
             var material = Get<Renderer>("c").material;
             Assert.Equal((Color.red, Color.blue, new Vector2(2, 3), 0, 3100), (material.color, material.GetColor("_EmissionColor"),
                 material.GetTextureScale("_MainTex"), material.GetInt("_Cull"), material.renderQueue));
-            Assert.True(Wait(() => material.mainTexture?.width == 6 && Get<Renderer>("Main Camera/Cursor").material.mainTexture?.width == 6));
+            Assert.True(TestHost.Until(() => material.mainTexture?.width == 6 && Get<Renderer>("Main Camera/Cursor").material.mainTexture?.width == 6));
         }
 
         [Fact]
@@ -98,7 +86,7 @@ namespace Tests
             RunWithAssets($"loadAssetFromUrl('{Png("a.png", 4)}', 'img'); loadAssetFromUrl('{Url("s.wav", new byte[4])}', 'snd');"
                 + $"loadAssetFromUrl('{Url("v.mp4", new byte[4])}', 'vid'); log('loading ' + numberOfAssetsLoading());");
             Assert.Contains("loading 3", Log);
-            Assert.True(Wait(() => (double)TestHost.Eval("numberOfAssetsLoaded()") == 3));
+            Assert.True(TestHost.Until(() => (double)TestHost.Eval("numberOfAssetsLoaded()") == 3));
             TestHost.Eval("var i = createItem('img'); var s = createNamedItem('snd', 'sound'); var v = createItem('vid'); play(s); pause(s); loop(s); play(v); stop(v); play(v)");
             Assert.Equal(4, Get<Renderer>("img").material.mainTexture.width);
             Assert.True(Get<AudioSource>("sound").isPlaying && Get<AudioSource>("sound").loop && Get<VideoOptions>("vid").IsPlaying);
@@ -108,7 +96,7 @@ namespace Tests
         public void FailedUrlIsLoggedAndStaysLoading()
         {
             RunWithAssets("loadAssetFromUrl('file:///nowhere/none.png', 'none');");
-            Assert.True(Wait(() => Log.Any(l => l.StartsWith("Could not load file:///nowhere/none.png"))));
+            Assert.True(TestHost.Until(() => Log.Any(l => l.StartsWith("Could not load file:///nowhere/none.png"))));
             Assert.Equal(1.0, TestHost.Eval("numberOfAssetsLoading()"));
         }
 
@@ -116,7 +104,7 @@ namespace Tests
         public void ExhibitClickMakesItsBoxEditableAndGalleryClicksStep()
         {
             RunWithAssets($"loadAssetFromUrl('{Png("a.png", 4)}', 'a'); loadAssetFromUrl('{Png("b.png", 2)}', 'b');");
-            Assert.True(Wait(() => (double)TestHost.Eval("numberOfAssetsLoaded()") == 2));
+            Assert.True(TestHost.Until(() => (double)TestHost.Eval("numberOfAssetsLoaded()") == 2));
             TestHost.Eval("var box = exhibit(createCube('c', newVector(0,0,0), newVector(0,0,0), newVector(1,1,1))); setPosition(box, newVector(0,0,2))");
             Host.Input("click");
             TestHost.Frames(2);
@@ -136,7 +124,7 @@ namespace Tests
         public void DestroyAssetsKeepsPortableMenusAndRemoveExhibitBoxesFreesObjects()
         {
             RunWithAssets($"loadAssetFromUrl('{Png("a.png", 4)}', 'a');");
-            Assert.True(Wait(() => (double)TestHost.Eval("numberOfAssetsLoaded()") == 1));
+            Assert.True(TestHost.Until(() => (double)TestHost.Eval("numberOfAssetsLoaded()") == 1));
             var anchor = UnityEngine.Object.FindObjectOfType<Anchor>().transform;
             new GameObject("menu", typeof(PortableMenu)).transform.parent = anchor;
             TestHost.Eval("createPlaceableItem('a'); exhibit(createCube('c', newVector(0,0,0), newVector(0,0,0), newVector(1,1,1))); removeExhibitBoxes()");
@@ -153,7 +141,7 @@ namespace Tests
         {
             var url = Png("a.png", 4);
             RunWithAssets($"loadAssetFromUrl('{url}', 'img');");
-            Assert.True(Wait(() => (double)TestHost.Eval("numberOfAssetsLoaded()") == 1));
+            Assert.True(TestHost.Until(() => (double)TestHost.Eval("numberOfAssetsLoaded()") == 1));
             TestHost.Eval("var b = exhibit(createCube('c', newVector(0,0,0), newVector(0,0,0), newVector(1,1,1))); setPosition(b, newVector(1,2,3)); rotate(b, 0, 40, 0);"
                 + "setPosition(createPlaceableItem('img'), newVector(0,0,4)); save('my save'); destroyAssets()");
             var scriptFolder = Path.Combine(TestHost.Persistent, "Scripts", "Test");
@@ -162,7 +150,7 @@ namespace Tests
             TestHost.Frames(1);
             TestHost.Eval("load('my save')");
             var boxes = new Func<ExhibitBox[]>(() => UnityEngine.Object.FindObjectsOfType<ExhibitBox>());
-            Assert.True(Wait(() => boxes().Length == 2 && boxes().All(b => b.Object != null)));
+            Assert.True(TestHost.Until(() => boxes().Length == 2 && boxes().All(b => b.Object != null)));
             Assert.Equal("Cube (1.0, 2.0, 3.0) 40|img (0.0, 0.0, 4.0) 0", string.Join("|", boxes().Select(b => $"{b.Object.name} {b.transform.localPosition} {b.Object.transform.eulerAngles.y:0}")));
         }
 
@@ -195,7 +183,7 @@ namespace Tests
             Assert.Null(cache.GetLocalMoviePath(movie));
             TestHost.Frames(1);
             Assert.Equal((movie, 2), (string.Join(",", cache.CurrentlyCaching), cache.ToCache.Count));
-            Assert.True(Wait(() => cache.ToCache.Count == 0 && cache.CurrentlyCaching.Count == 0));
+            Assert.True(TestHost.Until(() => cache.ToCache.Count == 0 && cache.CurrentlyCaching.Count == 0));
             var path = cache.GetLocalMoviePath(movie);
             var hash = Convert.ToBase64String(MD5.HashData(Encoding.UTF8.GetBytes(movie))).Replace('/', '_');
             Assert.Equal(Path.Combine(TestHost.Persistent, "Cache", hash + ".mp4"), path);
@@ -210,7 +198,7 @@ namespace Tests
             var gltf = Url("model/m.gltf", Encoding.UTF8.GetBytes("{\n\"uri\": \"m.bin\",\n\"uri\": \"../../out.bin\"\n}"));
             cache.ToCache.Add(gltf);
             var folder = Path.GetDirectoryName(cache.GetFilePath(gltf));
-            Assert.True(Wait(() => File.Exists(Path.Combine(folder, "m.bin"))));
+            Assert.True(TestHost.Until(() => File.Exists(Path.Combine(folder, "m.bin"))));
             Assert.Contains("Skipping dependency outside of cache folder: ../../out.bin", Log);
             Assert.False(File.Exists(Path.Combine(TestHost.Persistent, "out.bin")));
         }
