@@ -93,11 +93,15 @@ namespace Tests
         }
 
         [Fact]
-        public void FailedUrlIsLoggedAndStaysLoading()
+        public void FailedLoadsAreLoggedAndGoOnBlankSoTheScriptStarts()
         {
-            RunWithAssets("loadAssetFromUrl('file:///nowhere/none.png', 'none');");
-            Assert.True(TestHost.Until(() => Log.Any(l => l.StartsWith("Could not load file:///nowhere/none.png"))));
-            Assert.Equal(1.0, TestHost.Eval("numberOfAssetsLoading()"));
+            TestHost.RunScript($"var started = false; function setup(){{ loadAssetFromUrl('file:///nowhere/none.png', 'none'); loadAssetFromUrl('{Url("bad.png", new byte[3])}', 'bad');"
+                + "loadAssetBundleFromUrl('file:///nowhere/b.zip', 'b'); } function start(){ started = true; } function update(){}");
+            Assert.True(TestHost.Until(() => (bool)TestHost.Eval("started")));
+            Assert.Contains(Log, l => l.StartsWith("Could not load file:///nowhere/none.png"));
+            Assert.Contains(Log, l => l.StartsWith("Could not read") && l.EndsWith("bad.png as an image"));
+            Assert.Equal("0 3", TestHost.Eval("numberOfAssetsLoading() + ' ' + numberOfAssetsLoaded()"));
+            Assert.Equal(2, ((ImageAsset)ScriptManager.Instance.LoadedAssets.GetAsset("none")).Image.width);
         }
 
         [Fact]
@@ -108,7 +112,7 @@ namespace Tests
             TestHost.Eval("var box = exhibit(createCube('c', newVector(0,0,0), newVector(0,0,0), newVector(1,1,1))); setPosition(box, newVector(0,0,2))");
             Host.Input("click");
             TestHost.Frames(2);
-            Assert.True(GameObject.Find("c").transform.parent.GetComponent<ExhibitBox>().Editable);
+            Assert.True(GameObject.Find("c").transform.parent.Find("Controls").gameObject.activeSelf);
             TestHost.Eval("setPosition(box, newVector(5,0,2)); setPosition(gallery('a', 'b'), newVector(0,0,2))");
             var widths = new List<float> { GameObject.Find("GalleryImage").transform.localScale.x };
             for (var i = 0; i < 2; i++)

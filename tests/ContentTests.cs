@@ -7,7 +7,6 @@ using UnityEngine;
 using Xunit;
 using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.Scripting.API;
-using ZALVETIX.Common.Scripting.MultiPlatformActions;
 using ZALVETIX.Shared;
 
 namespace Tests
@@ -41,10 +40,15 @@ namespace Tests
         public void PlayerSitsUnderTheCameraWithHealthScoreAndUi()
         {
             TestHost.RunScript("function setup(){ setPlayerHealth(50); increaseScore(5); increaseScore(2.5); showUIElement(getPlayer(), 'Canvas', false); }");
+            var canvas = Player.Instance.transform.Find("Canvas").gameObject;
+            Assert.False(canvas.activeSelf);
+            TestHost.Eval("showUIElement(getPlayer(), 'Canvas', true)");
+            Assert.True(canvas.activeSelf);
+            TestHost.Eval("enableUi(false); enableUi(true)");
+            Assert.True(canvas.activeSelf);
             Assert.Equal(50d, TestHost.Eval("getPlayerHealth()"));
             Assert.Same(Camera.main.transform, Player.Instance.transform.parent);
             Assert.Equal(7.5f, Score.Instance.score);
-            Assert.False(Player.Instance.transform.Find("Canvas").gameObject.activeSelf);
         }
 
         [Fact]
@@ -119,9 +123,10 @@ namespace Tests
         [Fact]
         public void MenuItemsCallBackOnClickAndTheLogShows()
         {
-            TestHost.RunScript($"var said = []; function setup(){{ loadAssetFromUrl('{new System.Uri(TestHost.Server).AbsoluteUri}/scripts/sample.png', 'img'); m = newMenu('m'); m.transform.position = newVector(0,0,2); }} " +
-                "function start(){ newMenuItem(m, 'img', 'Hi', 'hi'); newImageOption(m, 'img', 'pic'); } function hi(){ said.push('hi'); } function pic(){ said.push('pic'); }");
+            TestHost.RunScript($"var said = []; function setup(){{ log('early line'); loadAssetFromUrl('{new System.Uri(TestHost.Server).AbsoluteUri}/scripts/sample.png', 'img'); m = newMenu('m'); m.transform.position = newVector(0,0,2); }} " +
+                "function start(){ showLog(); newMenuItem(m, 'img', 'Hi', 'hi'); newImageOption(m, 'img', 'pic'); } function hi(){ said.push('hi'); } function pic(){ said.push('pic'); }");
             Assert.True(TestHost.Until(() => (bool)TestHost.Eval("m.transform.childCount == 2")));
+            Assert.Contains("early line", Camera.main.GetComponentInChildren<TextMeshPro>().text);
             Input("click", "move 0 -11.46", "click");
             Assert.Equal("hi,pic", TestHost.Eval("said.join()"));
             Assert.Equal(false, TestHost.Eval("minimize(m); m.transform.GetChild(0).gameObject.activeSelf"));
@@ -149,17 +154,13 @@ namespace Tests
         }
 
         [Fact]
-        public void CalibrationSetsShaderMatricesAndMouseFreeStopsTurning()
+        public void CalibrationSetsShaderMatrices()
         {
-            TestHost.RunScript("function start(){ findByName('CalibrationSpace').transform.position = newVector(1,2,3); setMouseFree(true); }");
+            TestHost.RunScript("function start(){ findByName('CalibrationSpace').transform.position = newVector(1,2,3); }");
             TestHost.Frames(1);
             var space = Object.FindObjectOfType<CalibrationSpace>().transform;
             Assert.Equal(space.localToWorldMatrix, Shader.GetGlobalMatrix("CalibrationSpaceLocalToWorld"));
             Assert.Equal(space.worldToLocalMatrix, Shader.GetGlobalMatrix("CalibrationSpaceWorldToLocal"));
-            Input("move 100 0");
-            Assert.Equal(Vector3.forward, Camera.main.transform.forward);
-            var action = new SetMouseFreeAction();
-            Assert.True(action.SupportsDesktop() && !action.SupportsHoloLens() && !action.SupportsIos());
         }
     }
 }

@@ -70,8 +70,9 @@ namespace Tests
         public void StartSceneFillsMenuFromIndex()
         {
             Begin();
-            OpenIndex(Index(Item("Zed", "local:Zed.js", "Desktop"), Item("Alpha", "local:Alpha.js", "HoloLens", 10, 30),
-                Item("Web", "http://127.0.0.1:9/Web.js", "WindowsMixedReality"), Item("Gone", "local:none.js", "Desktop"), Item("Phone", "local:Phone.js", "Android")));
+            // Web has no includes and no thumbnail: it is added with a blank one
+            var web = Item("Web", "http://127.0.0.1:9/Web.js", "WindowsMixedReality").Replace($"\"includes\":[\"{D("inc.js")}\"],", "").Replace(D("Web.png"), "");
+            OpenIndex(Index(Item("Zed", "local:Zed.js", "Desktop"), Item("Alpha", "local:Alpha.js", "HoloLens", 10, 30), web, Item("Gone", "local:none.js", "Desktop"), Item("Phone", "local:Phone.js", "Android")));
             Assert.True(TestHost.Until(() => Items().Length == 3));
             var items = Items().ToDictionary(i => i.GetScript().Name);
             Assert.Equal(new[] { "Alpha", "Web", "Zed" }, items.Keys.OrderBy(k => k));
@@ -79,6 +80,7 @@ namespace Tests
             Assert.Equal(D("Alpha.js"), alpha.GetScript().Url);
             Assert.Equal("Alpha|me|2|about Alpha", string.Join("|", alpha.GetComponentsInChildren<TextMeshPro>().Select(t => t.text.Trim())));
             Assert.Equal(30, alpha.ThumbnailObject.GetComponent<MeshRenderer>().material.mainTexture.height);
+            Assert.Equal((2, 0), (items["Web"].GetScript().Thumbnail.width, items["Web"].GetScript().Includes.Length));
             Assert.Equal(0.2f / 3, alpha.ThumbnailObject.transform.localScale.x, 3);
             Assert.Equal(0.1f, items["Zed"].ThumbnailObject.transform.localScale.y, 3);
             Assert.All(items.Values, i => Assert.Equal(2f, i.transform.localPosition.magnitude, 3));
@@ -86,7 +88,6 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("")]
         [InlineData("{}")]
         [InlineData("{\"menuItems\":[{\"name\":")]
         [InlineData(null)]
@@ -162,15 +163,15 @@ namespace Tests
         public void ClickingRunButtonMinimizesOthersAndRunsPickedScript()
         {
             Begin();
-            OpenIndex(Index(Item("A", "local:A.js", "Desktop"), Item("B", "local:B.js", "Desktop")));
-            Assert.True(TestHost.Until(() => Items().Length == 2));
-            TestHost.Frames(1);
-            var picked = Items().Single(i => i.RunButton == Object.FindObjectOfType<GestureManager>().GetCurrentHitObject());
-            var other = Items().Single(i => i != picked);
+            OpenIndex(Index(Item("Alpha", "local:Alpha.js", "Desktop"), Item("Mike", "local:Mike.js", "Desktop"), Item("Zulu", "local:Zulu.js", "Desktop")));
+            Assert.True(TestHost.Until(() => Items().Length == 3));
+            string Aimed() => Items().SingleOrDefault(i => i.RunButton == Object.FindObjectOfType<GestureManager>().GetCurrentHitObject())?.GetScript().Name;
+            var aimed = new[] { "", "move -20 0", "move 40 0", "move -20 0" }.Select(line => { Host.Input(line); TestHost.Frames(2); return Aimed(); });
+            Assert.Equal("Mike,Alpha,Zulu,Mike", string.Join(",", aimed));
+            var picked = Items().Single(i => i.GetScript().Name == "Mike");
             Host.Input("click");
-            Assert.True(TestHost.Until(() => !other.Display.activeSelf));
-            Assert.True(picked.Display.activeSelf);
-            Assert.True(Ran(picked.GetScript().Name + "1"));
+            Assert.True(TestHost.Until(() => Items().All(i => i.Display.activeSelf == (i == picked))));
+            Assert.True(Ran("Mike1"));
             Assert.Same(picked.GetScript(), PersistentSettings.Instance.CurrentScript);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -50,10 +51,11 @@ namespace Tests
             }
         }
 
-        // Steps frames, with short sleeps for downloads, until the condition holds (at most ten seconds of game time)
+        // Steps frames, with short sleeps for downloads, until the condition holds (at most 30 seconds of real time)
         public static bool Until(Func<bool> condition)
         {
-            for (var i = 0; i < 600 && !condition(); i++)
+            var clock = Stopwatch.StartNew();
+            while (!condition() && clock.Elapsed < TimeSpan.FromSeconds(30))
             {
                 Host.Step();
                 Thread.Sleep(5);

@@ -21,21 +21,21 @@ namespace ZALVETIX.Desktop
         {
             return new PrefabFactory[]
             {
-                new ExhibitBoxFactory(Prefab("ExhibitBox", null, typeof(ExhibitBox))),
+                new ExhibitBoxFactory(ExhibitBox()),
                 new InScriptMenuFactory(Prefab("InScriptMenu", null, typeof(PortableMenu))),
                 new PortableMenuFactory(Prefab("PortableMenu", null, typeof(PortableMenu))),
                 new PortableMenuItemFactory(PortableMenuItem()),
                 new ScriptMenuItemFactory(ScriptMenuItem()),
                 new ScriptPageFactory(ScriptPage()),
-                new ColorButtonFactory(Button("R")),
+                new ColorButtonFactory(Prefab("ColorButton", null)),
                 new ColorCombinationLockFactory(Lock<ColorCombinationLock>("RGBY")),
-                new DirectionButtonFactory(Button("U")),
+                new DirectionButtonFactory(Prefab("DirectionButton", null)),
                 new DirectionCombinationLockFactory(Lock<DirectionCombinationLock>("UDLR")),
                 new FreeTypeLockFactory(Lock<FreeTypeLock>("")),
-                new LetterButtonFactory(Button("A")),
-                new NumberButtonFactory(Button("0")),
+                new LetterButtonFactory(Prefab("LetterButton", null)),
+                new NumberButtonFactory(Prefab("NumberButton", null)),
                 new NumberCombinationLockFactory(Lock<NumberCombinationLock>("0123456789")),
-                new ShapeButtonFactory(Button("O")),
+                new ShapeButtonFactory(Prefab("ShapeButton", null)),
                 new ShapeCombinationLockFactory(Lock<Lock>("OXTS"))
             };
         }
@@ -61,6 +61,14 @@ namespace ZALVETIX.Desktop
             return root;
         }
 
+        // The "Controls" part SetEditable shows and hides
+        private static GameObject ExhibitBox()
+        {
+            var root = Prefab("ExhibitBox", null, typeof(ExhibitBox));
+            Part(root, "Controls", null).SetActive(false);
+            return root;
+        }
+
         private static GameObject ScriptMenuItem()
         {
             var root = Prefab("ScriptMenuItem", null);
@@ -76,10 +84,10 @@ namespace ZALVETIX.Desktop
             {
                 Part(fields, name, null, typeof(TextMeshPro));
             }
-            // The only collider: large and in front, so the view ray straight ahead hits it
+            // The only collider: in front, and narrower than the menu's cells, so the view ray hits the item it points at
             item.RunButton = Part(root, "RunButton", null, typeof(BoxCollider));
             item.RunButton.transform.localPosition = new Vector3(0, 0, -0.05f);
-            item.RunButton.transform.localScale = new Vector3(0.5f, 0.5f, 0.02f);
+            item.RunButton.transform.localScale = new Vector3(0.2f, 0.2f, 0.02f);
             return root;
         }
 
@@ -97,14 +105,6 @@ namespace ZALVETIX.Desktop
             var root = Prefab("PortableMenuItem", PrimitiveType.Cube, typeof(PortableMenuItem));
             root.transform.localScale = new Vector3(0.1f, 0.1f, 0.01f);
             Part(root, "Text", null, typeof(TextMeshPro));
-            return root;
-        }
-
-        private static GameObject Button(string symbol)
-        {
-            var root = Prefab("Button" + symbol, PrimitiveType.Cube);
-            root.transform.localScale = Vector3.one * 0.1f;
-            root.AddComponent<LockButton>().Symbol = symbol;
             return root;
         }
 

@@ -71,7 +71,7 @@ namespace ZALVETIX.Desktop
             gestures._input = services.AddComponent<DesktopInput>();
             Services = new List<object>
             {
-                gestures, services.AddComponent<DesktopAssetLoader>(), services.AddComponent<DesktopSaveLoadManager>(), new LoadedAssets()
+                gestures, services.AddComponent<DesktopAssetLoader>(), services.AddComponent<DesktopSaveLoadManager>()
             };
             Services.AddRange(DesktopPrefabs.Factories());
             ContentTemplate = DesktopPrefabs.Content();
@@ -100,8 +100,8 @@ namespace ZALVETIX.Desktop
             {
                 var logger = new GameObject("OnScreenLogger");
                 logger.transform.parent = camera.transform;
-                logger.SetActive(false);
                 logger.AddComponent<OnScreenLogger>();
+                logger.SetActive(false);
                 var cursor = GameObject.CreatePrimitive(PrimitiveType.Quad);
                 Object.DestroyImmediate(cursor.GetComponent<Collider>());
                 cursor.name = "Cursor";
@@ -120,6 +120,7 @@ namespace ZALVETIX.Desktop
                 var menu = Add<DesktopMenu>("DesktopMenu");
                 menu.transform.position = new Vector3(-0.5f, 0, 1.5f);
                 SceneObjects.Add(new MenuManager(menu));
+                SceneObjects.Add(new LoadedAssets());
             }
             else
             {

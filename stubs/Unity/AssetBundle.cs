@@ -15,7 +15,10 @@ namespace UnityEngine
         public static AssetBundle LoadFromMemory(byte[] binary)
         {
             var bundle = new AssetBundle();
-            foreach (var entry in new ZipArchive(new MemoryStream(binary)).Entries.Where(e => e.Name != ""))
+            ZipArchive zip;
+            try { zip = new ZipArchive(new MemoryStream(binary)); }
+            catch (InvalidDataException) { return null; } // not a bundle: null, as Unity gives
+            foreach (var entry in zip.Entries.Where(e => e.Name != ""))
             {
                 var data = new MemoryStream();
                 using (var stream = entry.Open()) stream.CopyTo(data);

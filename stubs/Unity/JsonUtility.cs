@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): JsonUtility over System.Text.Json, public fields only as Unity serialises them.
 using System;
+using System.Collections;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -21,6 +23,14 @@ namespace UnityEngine
                     var field = info.Properties[i].AttributeProvider as FieldInfo;
                     if (field == null || field.IsDefined(typeof(NonSerializedAttribute))) info.Properties.RemoveAt(i);
                 }
+                // As in Unity, an array or list field missing from the text comes back empty, not null
+                var lists = info.Kind == JsonTypeInfoKind.Object ? info.Properties.Select(p => (FieldInfo)p.AttributeProvider)
+                    .Where(f => f.FieldType.IsArray || typeof(IList).IsAssignableFrom(f.FieldType)).ToArray() : new FieldInfo[0];
+                if (lists.Length > 0) info.OnDeserialized = obj =>
+                {
+                    foreach (var f in lists.Where(f => f.GetValue(obj) == null))
+                        f.SetValue(obj, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+                };
             });
             return new JsonSerializerOptions { IncludeFields = true, WriteIndented = pretty, TypeInfoResolver = resolver,
                 NumberHandling = JsonNumberHandling.AllowReadingFromString | JsonNumberHandling.AllowNamedFloatingPointLiterals };

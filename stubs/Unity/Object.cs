@@ -34,9 +34,9 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) => Host.Kill(obj);
         public static void DontDestroyOnLoad(Object target) => Go(target).transform.root.gameObject.Keep = true;
 
-        public static Object[] FindObjectsOfType(Type type) => Host.Objects.Where(g => g.Live).SelectMany(g => g.Comps.Prepend<Object>(g)).Where(type.IsInstanceOfType).ToArray();
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive = false) => Host.Objects.Where(g => includeInactive ? !g.transform.root.gameObject.Prefab : g.Live).SelectMany(g => g.Comps.Prepend<Object>(g)).Where(type.IsInstanceOfType).ToArray();
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
         public static T Instantiate<T>(T original) where T : Object => (T)Copy(original, null, false, null);

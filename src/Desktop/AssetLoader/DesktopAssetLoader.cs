@@ -32,7 +32,6 @@ namespace ZALVETIX.Desktop.AssetLoader
             StartCoroutine(Download(url, bytes =>
             {
                 var asset = CreateAsset(name, url, extension, bytes);
-                if (asset == null) return;
                 SaveLoadManager.AddAssetMapping(name, url);
                 callback(asset);
             }));
@@ -40,8 +39,7 @@ namespace ZALVETIX.Desktop.AssetLoader
 
         public void LoadAssetFromFile(string path, Action<IAsset> callback)
         {
-            var asset = CreateAsset(Path.GetFileNameWithoutExtension(path), path, Path.GetExtension(path), File.ReadAllBytes(path));
-            if (asset != null) callback(asset);
+            callback(CreateAsset(Path.GetFileNameWithoutExtension(path), path, Path.GetExtension(path), File.ReadAllBytes(path)));
         }
 
         public void LoadAssetBundleFromUrl(string url, Action<AssetBundle> callback)
@@ -54,14 +52,14 @@ namespace ZALVETIX.Desktop.AssetLoader
             using (var www = new WWW(url))
             {
                 yield return www;
-                if (string.IsNullOrEmpty(www.error))
-                    callback(www.bytes);
-                else
+                if (!string.IsNullOrEmpty(www.error))
                     Debug.Log($"Could not load {url}: {www.error}");
+                // What could not be had goes on as no bytes: a blank image, a null bundle
+                callback(string.IsNullOrEmpty(www.error) ? www.bytes : new byte[0]);
             }
         }
 
-        // The extension decides the kind of asset; anything not audio or video is read as an image
+        // The extension decides the kind of asset; anything not audio or video is read as an image, blank when unreadable
         private static IAsset CreateAsset(string name, string url, string extension, byte[] bytes)
         {
             extension = extension.ToLowerInvariant();
@@ -71,10 +69,9 @@ namespace ZALVETIX.Desktop.AssetLoader
                 return new VideoAsset { Name = name, Url = url };
 
             var image = new Texture2D(2, 2);
-            if (image.LoadImage(bytes))
-                return new ImageAsset { Name = name, Image = image };
-            Debug.Log($"Could not read {url} as an image");
-            return null;
+            if (!image.LoadImage(bytes))
+                Debug.Log($"Could not read {url} as an image");
+            return new ImageAsset { Name = name, Image = image };
         }
     }
 }

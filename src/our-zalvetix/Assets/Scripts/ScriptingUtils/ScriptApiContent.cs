@@ -24,7 +24,7 @@ namespace ZALVETIX.Common.Scripting.API
 
         public static void EnableUi(bool enable)
         {
-            RectTransform[] rectTransforms = UnityEngine.Object.FindObjectsOfType<RectTransform>();
+            RectTransform[] rectTransforms = UnityEngine.Object.FindObjectsOfType<RectTransform>(true);
             foreach (RectTransform rectTransform in rectTransforms)
             {
                 rectTransform.gameObject.SetActive(enable);
@@ -53,7 +53,7 @@ namespace ZALVETIX.Common.Scripting.API
             if (player == null) { return; }
             Transform playerTransform = player.transform;
             if (playerTransform == null) { return; }
-            RectTransform uiElement = playerTransform.GetComponentsInChildren<RectTransform>().FirstOrDefault(tr => tr.gameObject.name == elementName);
+            RectTransform uiElement = playerTransform.GetComponentsInChildren<RectTransform>(true).FirstOrDefault(tr => tr.gameObject.name == elementName);
             if (uiElement == null) { return; }
             GameObject uiGameObject = uiElement.gameObject;
             if (uiGameObject == null) { return; }
