@@ -28,7 +28,6 @@ namespace UnityEngine
         }
 
         public string[] GetAllAssetNames() => Entries.Keys.ToArray();
-        public T LoadAsset<T>(string name) where T : Object => LoadAsset(name) as T;
 
         // By full entry name or by file name without extension; the same asset each time
         public Object LoadAsset(string name)
@@ -48,13 +47,6 @@ namespace UnityEngine
             else asset = new TextAsset(Entries[key]);
             asset.name = Path.GetFileNameWithoutExtension(key);
             return Loaded[key] = asset;
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            foreach (var asset in Loaded.Values.Where(a => unloadAllLoadedObjects)) Destroy(asset);
-            Entries.Clear();
-            Loaded.Clear();
         }
     }
 }

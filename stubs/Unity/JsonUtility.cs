@@ -38,6 +38,5 @@ namespace UnityEngine
 
         public static string ToJson(object obj, bool prettyPrint = false) => JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? Pretty : Compact);
         public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, Compact);
-        public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, Compact);
     }
 }

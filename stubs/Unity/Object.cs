@@ -40,11 +40,8 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
         public static T Instantiate<T>(T original) where T : Object => (T)Copy(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => (T)Copy(original, parent, worldPositionStays, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)Copy(original, parent, true, (position, rotation));
         public static Object Instantiate(Object original) => Copy(original, null, false, null);
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays = false) => Copy(original, parent, worldPositionStays, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent = null) => Copy(original, parent, true, (position, rotation));
 
         internal Object Clone()
         {

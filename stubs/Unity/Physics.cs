@@ -57,7 +57,6 @@ namespace UnityEngine
         internal Collision(Collider other) { collider = other; }
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit
@@ -65,7 +64,6 @@ namespace UnityEngine
         public Vector3 point { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -86,10 +84,6 @@ namespace UnityEngine
             }
             return !(hitInfo.collider is null);
         }
-
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -5)
-            => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 
         internal static void Clear() => Contacts.Clear();
 

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, Color = 2 }
 
     public class Mesh : Object
     {
@@ -15,13 +15,11 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
     }
 
     public class Renderer : Component
     {
         bool Own;
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
 
         // The renderer's own copy of its material (a new default one if it has none), made on first access
@@ -92,10 +90,7 @@ namespace UnityEngine
         public Color GetColor(string name) => Get<Color>(name);
         public void SetInt(string name, int value) => Props[name] = (float)value;
         public int GetInt(string name) => (int)Get<float>(name);
-        public void SetFloat(string name, float value) => Props[name] = value;
-        public float GetFloat(string name) => Get<float>(name);
         public void SetVector(string name, Vector4 value) => Props[name] = value;
-        public Vector4 GetVector(string name) => Get<Vector4>(name);
         public void SetTexture(string name, Texture value) => Props[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name);
         public void SetTextureScale(string name, Vector2 value) => Props[name + "_ST"] = value;

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class AsyncOperation : CustomYieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
         public override bool keepWaiting => !isDone;
     }
 }
@@ -20,7 +19,6 @@ namespace UnityEngine.SceneManagement
     {
         internal Scene(string name) { this.name = name; }
         public string name { get; }
-        public bool IsValid() => name != null;
     }
 
     public static class SceneManager

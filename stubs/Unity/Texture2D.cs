@@ -6,7 +6,7 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGBA32 = 4, RGBAFloat = 20 }
+    public enum TextureFormat { RGBAFloat = 20 }
 
     public class Texture2D : Texture
     {

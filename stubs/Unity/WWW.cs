@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Task.Run(async () =>
             {
                 try
@@ -34,22 +33,10 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; }
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
-        public bool isDone => Done;
         public override bool keepWaiting => !Done;
         public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
-
-        public Texture2D texture
-        {
-            get
-            {
-                var image = new Texture2D(2, 2);
-                image.LoadImage(bytes);
-                return image;
-            }
-        }
 
         public void Dispose() { }
     }
