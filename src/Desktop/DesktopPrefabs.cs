@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using Assets;
 using Core.Health;
 using Core.Utilities;
-using TMPro;
-using UnityEngine;
 using ZALVETIX.Common.AssetLoader.BuiltInAssets.Locks;
 using ZALVETIX.Common.AssetLoader.BuiltInAssets.Locks.Factories;
 using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.GameObjects.Factories;
 using ZALVETIX.Common.UI.PortableMenu;
 using ZALVETIX.Desktop.UI;
+using TMPro;
+using UnityEngine;
 
 namespace ZALVETIX.Desktop
 {

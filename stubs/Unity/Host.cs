@@ -85,7 +85,7 @@ namespace UnityEngine
         }
 
         // Frames in real time (about 60 a second) until Application.Quit() or the input has ended, been applied and waited for,
-        // and a second more has run what the last line starts (a click's release, the scene and script it loads)
+        // and 60 frames more have run what the last line starts (a click's release, the scene and script it loads)
         public static void Run(TextReader input)
         {
             InputEnded = false;
@@ -97,7 +97,8 @@ namespace UnityEngine
             }) { IsBackground = true }.Start();
             var clock = Stopwatch.StartNew();
             var last = -1 / 60.0;
-            while (!Quitting && !(InputEnded && Lines.IsEmpty && Time.time >= WaitUntil + 1))
+            var after = 0;
+            while (!Quitting && !(InputEnded && Lines.IsEmpty && Time.time >= WaitUntil && after++ >= 60))
             {
                 var now = clock.Elapsed.TotalSeconds;
                 Step((float)(now - last));

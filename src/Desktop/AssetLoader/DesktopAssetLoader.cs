@@ -2,9 +2,9 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using UnityEngine;
 using ZALVETIX.Common.AssetLoader;
 using ZALVETIX.Common.Persistence;
+using UnityEngine;
 using Zenject;
 
 namespace ZALVETIX.Desktop.AssetLoader

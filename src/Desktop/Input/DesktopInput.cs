@@ -1,5 +1,5 @@
-using UnityEngine;
 using ZALVETIX.Common.Input;
+using UnityEngine;
 
 namespace ZALVETIX.Desktop.Input
 {

@@ -1,5 +1,5 @@
-using UnityEngine;
 using ZALVETIX.Common.Scripting;
+using UnityEngine;
 
 namespace ZALVETIX.Shared
 {

@@ -1,5 +1,5 @@
-using UnityEngine;
 using ZALVETIX.Common.GameObjects;
+using UnityEngine;
 
 namespace ZALVETIX.Common.AssetLoader
 {

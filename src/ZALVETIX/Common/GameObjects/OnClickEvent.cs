@@ -1,7 +1,7 @@
 using System;
-using UnityEngine;
 using ZALVETIX.Common.Input;
 using ZALVETIX.Common.Input.Utility;
+using UnityEngine;
 
 namespace ZALVETIX.Common.GameObjects
 {

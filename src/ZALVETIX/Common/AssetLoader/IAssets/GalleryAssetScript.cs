@@ -1,6 +1,6 @@
-using UnityEngine;
 using ZALVETIX.Common.Input;
 using ZALVETIX.Common.Input.Utility;
+using UnityEngine;
 
 namespace ZALVETIX.Common.AssetLoader.IAssets
 {

@@ -1,7 +1,7 @@
 using System;
-using UnityEngine;
 using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.Scripting;
+using UnityEngine;
 
 namespace ZALVETIX.Common.AssetLoader.BuiltInAssets.Locks
 {

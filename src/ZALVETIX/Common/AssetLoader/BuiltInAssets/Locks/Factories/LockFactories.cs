@@ -1,5 +1,5 @@
-using UnityEngine;
 using ZALVETIX.Common.GameObjects.Factories;
+using UnityEngine;
 
 namespace ZALVETIX.Common.AssetLoader.BuiltInAssets.Locks.Factories
 {
