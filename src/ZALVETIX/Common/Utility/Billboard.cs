@@ -4,23 +4,17 @@ namespace ZALVETIX.Common.Utility
 {
     public enum PivotAxis
     {
-        Free,
-        X,
         Y
     }
 
     public class Billboard : MonoBehaviour
     {
-        public PivotAxis PivotAxis = PivotAxis.Free;
+        public PivotAxis PivotAxis;
 
         // Keeps the object's forward pointing away from the camera, turning only about the pivot axis
         private void Update()
         {
             var direction = transform.position - Camera.main.transform.position;
-            if (PivotAxis == PivotAxis.X)
-            {
-                direction.x = 0f;
-            }
             if (PivotAxis == PivotAxis.Y)
             {
                 direction.y = 0f;
