@@ -49,6 +49,17 @@ namespace Tests
         }
 
         [Fact]
+        public void GetComponentTakesTheTypeAScriptPasses()
+        {
+            TestHost.RunScript(Empty);
+            TestHost.Eval("var p = empty(); var c = createCube('c', newVector(0,0,0), newVector(0,0,0), newVector(1,1,1)); setParent(c, p)");
+            Assert.Same(TestHost.Eval("p.transform"), TestHost.Eval("getComponent(p, Transform)"));
+            Assert.Same(TestHost.Eval("getInstructionComponent(p)"), TestHost.Eval("getComponent(p, InstructionComponent)"));
+            Assert.Null(TestHost.Eval("getComponent(p, Camera)"));
+            Assert.IsAssignableFrom<Component>(TestHost.Eval("getComponent(c, Component)"));
+        }
+
+        [Fact]
         public void RotateOnAnExhibitBoxTurnsItsObject()
         {
             TestHost.RunScript(Empty);

@@ -66,10 +66,12 @@ namespace Tests
         private static bool Ran(string value) => TestHost.Until(() => SceneManager.GetActiveScene().name == "Game"
             && ScriptManager.Instance.Engine != null && value.Equals(TestHost.Eval("typeof ran == 'undefined' ? null : ran")));
 
-        [Fact]
-        public void StartSceneFillsMenuFromIndex()
+        [Theory]
+        [InlineData(null)]
+        [InlineData(typeof(StaticProjectLoader))]
+        public void StartSceneFillsMenuFromIndex(Type loader)
         {
-            Begin();
+            Begin(loader);
             // Web has no includes and no thumbnail: it is added with a blank one
             var web = Item("Web", "http://127.0.0.1:9/Web.js", "WindowsMixedReality").Replace($"\"includes\":[\"{D("inc.js")}\"],", "").Replace(D("Web.png"), "");
             OpenIndex(Index(Item("Zed", "local:Zed.js", "Desktop"), Item("Alpha", "local:Alpha.js", "HoloLens", 10, 30), web, Item("Gone", "local:none.js", "Desktop"), Item("Phone", "local:Phone.js", "Android")));

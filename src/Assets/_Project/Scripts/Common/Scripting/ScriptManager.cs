@@ -210,7 +210,7 @@ namespace ZALVETIX.Common.Scripting {
             scriptAdditions = string.Empty;
             Debug.Log("Running loaded script");
             IsScriptRunning = true;
-            Engine = new Engine();
+            Engine = new Engine(options => options.SetTypeConverter(engine => new TypeReferenceConverter(engine)));
             ScriptApiUI.SetDependencies(Engine, LoadedAssets, InScriptMenuFactory, PortableMenuFactory, PortableMenuItemFactory);
             _setupScript = false;
             _startedScript = false;

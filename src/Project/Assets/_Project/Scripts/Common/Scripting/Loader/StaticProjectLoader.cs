@@ -12,7 +12,7 @@ namespace ZALVETIX.Common.Scripting.Loader
     {
         public void LoadProject(Func<string, string, IEnumerator> projectUrlCallback)
         {
-            var url = "https://mixes.example/api/mixes/menu?api-key=<API_KEY>";
+            var url = Controllers.Config.BaseUrl + "/api/mixes/menu?api-key=<API_KEY>";
 
 
             StartCoroutine(projectUrlCallback(url, null));
