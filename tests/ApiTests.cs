@@ -46,6 +46,10 @@ namespace Tests
             Assert.Equal((new Vector3(1, 0, 0), new Vector3(2, 2, 2)), (c.transform.localPosition, c.transform.localScale));
             Assert.Equal(("b", 5f), (Get<TextMeshPro>("t").text, Get<TextMeshPro>("t").fontSize));
             Assert.Equal("true (1.0, 0.0, 0.0) c", TestHost.Eval("inList(l, c) + ' ' + lerpVector(newVector(0,0,0), newVector(2,0,0), 0.5) + ' ' + get(l, 0).name"));
+            // Only the row's own children are lined up, each its width and the spacing after the one before
+            TestHost.Eval("var row = empty(); var a = createCube('a', newVector(0,0,0), newVector(0,0,0), newVector(1,1,1)); var b = createCube('b', newVector(0,0,0), newVector(0,0,0), newVector(1,1,1));"
+                + "var g = createCube('g', newVector(0,0,0), newVector(0,0,0), newVector(1,1,1)); setParent(a, row); setParent(b, row); setParent(g, a); g.transform.localPosition = newVector(0,5,0); positionInLine(row, 0.5)");
+            Assert.Equal("0 1.5 (0.0, 5.0, 0.0)", TestHost.Eval("a.transform.localPosition.x + ' ' + b.transform.localPosition.x + ' ' + g.transform.localPosition"));
         }
 
         [Fact]
@@ -99,6 +103,7 @@ namespace Tests
             Assert.Contains("loading 3", Log);
             Assert.True(TestHost.Until(() => (double)TestHost.Eval("numberOfAssetsLoaded()") == 3));
             TestHost.Eval("var i = createItem('img'); var s = createNamedItem('snd', 'sound'); var v = createItem('vid'); play(s); pause(s); loop(s); play(v); stop(v); play(v)");
+            Assert.Null(TestHost.Eval("createNamedItem('none', 'x')"));
             Assert.Equal(4, Get<Renderer>("img").material.mainTexture.width);
             Assert.True(Get<AudioSource>("sound").isPlaying && Get<AudioSource>("sound").loop && Get<VideoOptions>("vid").IsPlaying);
         }
@@ -141,14 +146,16 @@ namespace Tests
             RunWithAssets($"loadAssetFromUrl('{Png("a.png", 4)}', 'a');");
             Assert.True(TestHost.Until(() => (double)TestHost.Eval("numberOfAssetsLoaded()") == 1));
             var anchor = UnityEngine.Object.FindObjectOfType<Anchor>().transform;
-            new GameObject("menu", typeof(PortableMenu)).transform.parent = anchor;
+            var menu = new GameObject("menu", typeof(PortableMenu));
+            menu.transform.parent = anchor;
+            new GameObject("menuItem").transform.parent = menu.transform;
             TestHost.Eval("createPlaceableItem('a'); exhibit(createCube('c', newVector(0,0,0), newVector(0,0,0), newVector(1,1,1))); removeExhibitBoxes()");
             TestHost.Frames(1);
             Assert.Null(GameObject.Find("c").transform.parent);
             Assert.Equal("menu", anchor.GetChild(0).name);
             TestHost.Eval("createItem('a').transform.parent = findByName('Anchor').transform; destroyAssets()");
             TestHost.Frames(1);
-            Assert.True(GameObject.Find("a") == null && GameObject.Find("c") == null && anchor.childCount == 1);
+            Assert.True(GameObject.Find("a") == null && GameObject.Find("c") == null && anchor.childCount == 1 && GameObject.Find("menuItem") != null);
         }
 
         [Fact]
@@ -194,6 +201,9 @@ namespace Tests
         {
             var cache = StartCache();
             string image = Png("i.png", 4), movie = Url("m.mp4", new byte[] { 1, 2 });
+            // A failed download is dropped from the queue, and the next one starts
+            cache.ToCache.Add(new Uri(Path.Combine(TestHost.Data, "none.png")).AbsoluteUri);
+            Assert.True(TestHost.Until(() => cache.ToCache.Count == 0 && cache.CurrentlyCaching.Count == 0));
             Assert.Null(cache.GetTexture2D(image));
             Assert.Null(cache.GetLocalMoviePath(movie));
             TestHost.Frames(1);
@@ -210,12 +220,19 @@ namespace Tests
         {
             var cache = StartCache();
             Url("model/m.bin", new byte[] { 7 });
-            var gltf = Url("model/m.gltf", Encoding.UTF8.GetBytes("{\n\"uri\": \"m.bin\",\n\"uri\": \"../../out.bin\"\n}"));
+            var gltf = Url("model/m.gltf", Encoding.UTF8.GetBytes("{\"buffers\":[{\"uri\":\"m.bin\"},{\"uri\": \"../../out.bin\"}]}"));
             cache.ToCache.Add(gltf);
             var folder = Path.GetDirectoryName(cache.GetFilePath(gltf));
-            Assert.True(TestHost.Until(() => File.Exists(Path.Combine(folder, "m.bin"))));
+            // The model counts as cached only once its files are there
+            Assert.True(TestHost.Until(() => cache.IsCached(gltf)));
+            Assert.True(File.Exists(Path.Combine(folder, "m.bin")));
             Assert.Contains("Skipping dependency outside of cache folder: ../../out.bin", Log);
             Assert.False(File.Exists(Path.Combine(TestHost.Persistent, "out.bin")));
+            // A model whose file fails to download is not cached, and the queue goes on
+            var broken = Url("model/b.gltf", Encoding.UTF8.GetBytes("{\"images\":[{\"uri\":\"none.png\"}]}"));
+            cache.ToCache.Add(broken);
+            Assert.True(TestHost.Until(() => cache.ToCache.Count == 0 && cache.CurrentlyCaching.Count == 0));
+            Assert.False(cache.IsCached(broken));
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Tests
         [Fact]
         public void PlayerSitsUnderTheCameraWithHealthScoreAndUi()
         {
-            TestHost.RunScript("function setup(){ setPlayerHealth(50); increaseScore(5); increaseScore(2.5); showUIElement(getPlayer(), 'Canvas', false); }");
+            TestHost.RunScript("function setup(){ setPlayerHealth(100); setPlayerHealth(50); increaseScore(5); increaseScore(2.5); showUIElement(getPlayer(), 'Canvas', false); }");
             var canvas = Player.Instance.transform.Find("Canvas").gameObject;
             Assert.False(canvas.activeSelf);
             TestHost.Eval("showUIElement(getPlayer(), 'Canvas', true)");
@@ -48,6 +48,7 @@ namespace Tests
             Assert.True(canvas.activeSelf);
             Assert.Equal(50d, TestHost.Eval("getPlayerHealth()"));
             Assert.Same(Camera.main.transform, Player.Instance.transform.parent);
+            Assert.Single(Object.FindObjectsOfType<Player>());
             Assert.Equal(7.5f, Score.Instance.score);
         }
 
@@ -79,6 +80,8 @@ namespace Tests
         public void EnemyDyingSpawnsItsDeathEffect()
         {
             TestHost.RunScript(Fight + "function start(){ setEnemyOnDeathEffect(e, 'explode'); disableEnemyHealthDisplay(e); }");
+            TestHost.Frames(1);
+            Assert.Null(GameObject.Find("e").GetComponentInChildren<Health>(true));
             GameObject.Find("e").GetComponent<Enemy>().Damage(20);
             Assert.Equal(5d, TestHost.Eval("getEnemyHealth(e)"));
             GameObject.Find("e").GetComponent<Enemy>().Damage(20);

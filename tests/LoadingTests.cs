@@ -195,10 +195,13 @@ namespace Tests
             Assert.True(TestHost.Until(() => Items().Length == 1));
             var menu = Object.FindObjectOfType<DesktopScriptMenu>();
             var factory = typeof(DesktopScriptMenu).GetProperty("ScriptPageFactory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
+            Camera.main.transform.position = new Vector3(1, 0, 0);
             MenuTransitions.TiledScriptsToSingleScriptPage(menu, menu.GetComponent<ObjectCollection>(), Items()[0].gameObject, (ScriptPageFactory)factory);
             DesktopScriptPage page = null;
             Assert.True(TestHost.Until(() => (page = Object.FindObjectOfType<DesktopScriptPage>()) != null));
             Assert.Same(page.Script.Thumbnail, page.ThumbnailArea.GetComponent<Renderer>().material.mainTexture);
+            var away = (page.transform.position - Camera.main.transform.position).normalized;
+            Assert.True(Vector3.Dot(page.transform.forward, away) > 0.99f);
             page.RunScript();
             Assert.True(Ran("P1"));
         }

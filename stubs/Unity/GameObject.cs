@@ -86,11 +86,11 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => Tree(includeInactive).FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).OfType<T>().ToArray();
 
-        public T GetComponentInParent<T>()
+        public T GetComponentInParent<T>(bool includeInactive = false)
         {
             for (var t = transform; t != null; t = t.P)
             {
-                var c = t.gameObject.GetComponent<T>();
+                var c = includeInactive || t.gameObject.activeInHierarchy ? t.gameObject.GetComponent<T>() : default;
                 if (c != null) return c;
             }
             return default;

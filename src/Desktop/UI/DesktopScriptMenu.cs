@@ -47,6 +47,7 @@ namespace ZALVETIX.Desktop.UI
             var tagalong = gameObject.AddComponent<HoloToolkit.Unity.SphereBasedTagalong>();
             tagalong.SphereRadius = 2.0f;
 
+            ObjectCollection.gameObject.SetActive(false);
             ShowMenu();
         }
 

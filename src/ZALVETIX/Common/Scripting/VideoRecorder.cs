@@ -11,10 +11,10 @@ namespace ZALVETIX.Common.Scripting {
         }
 
         public void StartRecording() {
-            _recording = true;
             if (Capture.StartCapture()) {
                 _captureStartTime = Time.time;
             }
+            _recording = Capture.IsCapturing();
         }
 
         public void StopRecording() {

@@ -15,7 +15,7 @@ namespace ZALVETIX.Common.UI.Effects {
                     speed, () => {
                         scriptPageObject = factory.Create();
                         scriptPageObject.transform.position = scriptMenuItem.transform.position;
-                        var targetForward = scriptPageObject.transform.position - Camera.main.transform.position;
+                        var targetForward = scriptPageObject.transform.position * 2 - Camera.main.transform.position;
                         targetForward.y = Camera.main.transform.position.y;
                         scriptPageObject.transform.LookAt(targetForward);
                         var scriptPage = scriptPageObject.GetComponent<IScriptPage>();

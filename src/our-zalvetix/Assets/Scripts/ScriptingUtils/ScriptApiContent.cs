@@ -63,7 +63,8 @@ namespace ZALVETIX.Common.Scripting.API
         public static void SetPlayerHealth(float maxHealth)
         {
             GameObject cam = Camera.main.gameObject;
-            GameObject go = ContentPrefabs.Instance.CreatePlayer();
+            Player existing = cam.GetComponentInChildren<Player>();
+            GameObject go = existing != null ? existing.gameObject : ContentPrefabs.Instance.CreatePlayer();
             go.transform.parent = cam.transform;
             Player player = go.GetComponent<Player>();
             player.maxHealth = maxHealth;
@@ -117,7 +118,8 @@ namespace ZALVETIX.Common.Scripting.API
             Enemy enemy = obj.GetComponentInChildren<Enemy>();
             SimpleHealthBar healthBar = enemy.healthBar;
             enemy.healthBar = null;
-            UnityEngine.Object.Destroy(healthBar);
+            if (healthBar == null) { return; }
+            UnityEngine.Object.Destroy(healthBar.GetComponentInParent<Health>(true).gameObject);
         }
 
         public static void AttackPlayer(GameObject obj, float damage, float attackSpeed, float movementSpeed)

@@ -237,17 +237,13 @@ namespace ZALVETIX.Common.Scripting.API
         public static void PositionInLine(GameObject parent, float spacing)
         {
             var start = 0f;
-            foreach (var child in parent.GetComponentsInChildren<Transform>())
+            foreach (Transform child in parent.transform)
             {
-                if (child == parent.transform)
-                {
-                    continue;
-                }
 
                 child.localPosition = new Vector3(start, child.localPosition.y, child.localPosition.z);
 
                 var bounds = GameObjectUtility.GetCombinedBounds(child.gameObject);
-                start += bounds.size.x * 2 + spacing;
+                start += bounds.size.x + spacing;
             }
         }
 
@@ -291,9 +287,12 @@ namespace ZALVETIX.Common.Scripting.API
         /// <returns></returns>
         public static InstructionComponent AssureObjectHasWrapper(GameObject obj)
         {
-            var wrapper = obj.GetComponent<InstructionComponent>()
-                          ?? obj.AddComponent<InstructionComponent>().SetDependencies(
-                              Singleton<ScriptManager>.Instance.Engine, Singleton<ScriptManager>.Instance.Gestures);
+            var wrapper = obj.GetComponent<InstructionComponent>();
+            if (wrapper == null)
+            {
+                wrapper = obj.AddComponent<InstructionComponent>().SetDependencies(
+                    Singleton<ScriptManager>.Instance.Engine, Singleton<ScriptManager>.Instance.Gestures);
+            }
             return wrapper;
         }
 

@@ -129,6 +129,7 @@ namespace ZALVETIX.Common.Scripting.API
         public static GameObject CreateNamedItem(string itemName, string instanceName)
         {
             var go = ScriptManager.Instance.LoadedAssets.GetAsset(itemName)?.Instantiate(instanceName);
+            if (go == null) return null;
             go.name = instanceName;
             return go;
         }
@@ -282,7 +283,7 @@ namespace ZALVETIX.Common.Scripting.API
             var bunch = UnityEngine.Object.FindObjectOfType<Persistence.Anchor>();
             var transforms =
                 bunch.GetComponentsInChildren<Transform>(true)
-                    .Where(ob => ob.gameObject.GetComponent<PortableMenu>() == null)
+                    .Where(ob => ob.GetComponentInParent<PortableMenu>(true) == null && ob.GetComponentInChildren<PortableMenu>(true) == null)
                     .ToArray();
             if (transforms != null)
             {

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace ZALVETIX.Common.Persistence
@@ -85,7 +86,7 @@ namespace ZALVETIX.Common.Persistence
 
         public Texture2D GetTexture2D(string url, bool overwriteExisting)
         {
-            overwriteNextItem = overwriteExisting;
+            overwriteNextItem = overwriteNextItem || overwriteExisting;
             if (IsCached(url) && !overwriteExisting)
             {
                 return LoadTexture2DFromCache(url);
@@ -129,6 +130,7 @@ namespace ZALVETIX.Common.Persistence
         public IEnumerator CacheFileFromUrl(string url, string extension)
         {
             string filePath = string.Empty;
+            byte[] bytes;
 
             using (WWW www = new WWW(url))
             {
@@ -136,23 +138,20 @@ namespace ZALVETIX.Common.Persistence
                 if (!string.IsNullOrEmpty(www.error))
                 {
                     print(string.Format("Error downloading file: {0}  Trying again.", url));
+                    CurrentlyCaching.Remove(url);
+                    ToCache.Remove(url);
                     yield break;
                 }
-                var bytes = www.bytes;
+                bytes = www.bytes;
 
                 filePath = GetFilePath(url) + extension;
-                WriteToCache(filePath, bytes);
             }
 
             if (extension.Contains("gltf") || url.EndsWith("gltf"))
             {
                 var dependencies =
-                File.ReadAllLines(filePath)
-                    .Where(line => line.Contains("uri"))
-                    .Select(line => line.Replace("\"uri\":", string.Empty)
-                        .Replace(",", string.Empty)
-                        .Trim()
-                        .Replace("\"", string.Empty));
+                Regex.Matches(Encoding.UTF8.GetString(bytes), "\"uri\"\\s*:\\s*\"(?!data:)([^\"]*)\"")
+                    .Select(match => match.Groups[1].Value);
                 UnityEngine.Debug.Log("Dependencies:" + dependencies);
 
                 //Geometry is in url/bin.bin
@@ -177,13 +176,16 @@ namespace ZALVETIX.Common.Persistence
                         if (!string.IsNullOrEmpty(www.error))
                         {
                             print(string.Format("Error downloading file: {0}  Trying again.", dependencyUrl));
-                            break;
+                            CurrentlyCaching.Remove(url);
+                            ToCache.Remove(url);
+                            yield break;
                         }
-                        var bytes = www.bytes;
-                        WriteToCache(path, bytes);
+                        WriteToCache(path, www.bytes);
                     }
                 }
             }
+
+            WriteToCache(filePath, bytes);
         }
 
         private static bool IsInsideFolder(string folder, string path)

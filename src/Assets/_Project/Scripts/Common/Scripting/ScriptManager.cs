@@ -347,8 +347,8 @@ namespace ZALVETIX.Common.Scripting {
         }
 
         public static void AddOnClick(GameObject obj, string callback, params object[] args) {
-            Instance.OnGameObjectClickEvents.Add(obj.name, callback);
-            Instance.OnGameObjectClickArgs.Add(obj.name, args);
+            Instance.OnGameObjectClickEvents[obj.name] = callback;
+            Instance.OnGameObjectClickArgs[obj.name] = args;
         }
 
         public static void AddWhileLoading(string func) {

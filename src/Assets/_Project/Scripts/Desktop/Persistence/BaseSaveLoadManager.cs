@@ -181,9 +181,9 @@ namespace ZALVETIX.Desktop.Persistence
                     GameObjectUtility.ScaleToFill(primitive, 0.3f);
 
                     box.SetObject(primitive);
+                    box.transform.parent = anchor.transform;
                     box.transform.localPosition = pos;
                     box.transform.localScale = scale;
-                    box.transform.parent = anchor.transform;
 
                     var onClickEvent = primitive.GetComponentInChildren<Collider>().gameObject.AddComponent<OnClickEvent>();
                     onClickEvent.ClickAction = () => box.SetEditable(true);
@@ -200,9 +200,9 @@ namespace ZALVETIX.Desktop.Persistence
                         GameObjectUtility.ScaleToFill(gameObject, 0.3f);
 
                         box.SetObject(gameObject);
+                        box.transform.parent = anchor.transform;
                         box.transform.localPosition = pos;
                         box.transform.localScale = scale;
-                        box.transform.parent = anchor.transform;
 
                         var onClickEvent = gameObject.GetComponentInChildren<Collider>().gameObject.AddComponent<OnClickEvent>();
                         onClickEvent.ClickAction = () => box.SetEditable(true);
@@ -237,7 +237,7 @@ namespace ZALVETIX.Desktop.Persistence
             foreach (string line in lines)
             {
                 string name = line.Split(',')[0];
-                string url = line.Split(',')[1];
+                string url = line.Substring(line.IndexOf(',') + 1);
 
                 if (AssetMapping.ContainsKey(name) == false)
                 {

@@ -27,6 +27,7 @@ namespace ZALVETIX.Common.Scripting.Loader
             {
                 var scriptFile = File.ReadAllText(scriptFilePath);
                 StartCoroutine(projectUrlCallback(null, scriptFile));
+                return;
             }
 
             var apiKeyFilePath = Path.Combine(Application.dataPath, "api-key.txt");

@@ -54,7 +54,7 @@ namespace ZALVETIX.Common.Scripting.API
 
         public static Vector3 Pos(GameObject obj)
         {
-            return obj.transform.position;
+            return obj.transform.localPosition;
         }
 
         public static void SetPosition(GameObject gameObject, Vector3 pos)
