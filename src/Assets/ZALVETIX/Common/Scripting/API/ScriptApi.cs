@@ -239,7 +239,6 @@ namespace ZALVETIX.Common.Scripting.API
             var start = 0f;
             foreach (Transform child in parent.transform)
             {
-
                 child.localPosition = new Vector3(start, child.localPosition.y, child.localPosition.z);
 
                 var bounds = GameObjectUtility.GetCombinedBounds(child.gameObject);
