@@ -26,7 +26,7 @@ namespace Assets._Project.Scripts.Common.SceneControllers
                     Version = 1.0F,
                     Url = null,
                     Javascript = defaultScript,
-                    Includes = new[] { ZALVETIX.Common.Controllers.Config.BaseUrl + "/pelrenia.js" }
+                    Includes = new[] { ZALVETIX.Common.Controllers.Config.BaseUrl + "/thetamix.js" }
                 };
             }
             else
