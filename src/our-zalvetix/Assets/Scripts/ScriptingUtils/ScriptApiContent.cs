@@ -202,8 +202,8 @@ namespace ZALVETIX.Common.Scripting.API
 
         public static GameObject Drone()
         {
-            GameObject dronePrefab = UnityEngine.Object.Instantiate(ContentPrefabs.Instance.Drone);
-            return dronePrefab;
+            GameObject drone = UnityEngine.Object.Instantiate(ContentPrefabs.Instance.Drone);
+            return drone;
         }
 
         public static GameObject Lightning()
@@ -300,17 +300,17 @@ namespace ZALVETIX.Common.Scripting.API
             projectileObject.Fire();
         }
 
-        public static GameObject CreateProjectile(UnityEngine.Vector3 spawnPoint, UnityEngine.Vector3 fireDirection, GameObject objectile, GameObject spawnEffect, GameObject hitEffect, IAlignmentProvider alignmentProvider)
+        public static GameObject CreateProjectile(UnityEngine.Vector3 spawnPoint, UnityEngine.Vector3 fireDirection, GameObject projectilePrefab, GameObject spawnEffect, GameObject hitEffect, IAlignmentProvider alignmentProvider)
         {
-            GameObject go = UnityEngine.Object.Instantiate(objectile);
+            GameObject go = UnityEngine.Object.Instantiate(projectilePrefab);
             Projectile projectileObject = go.GetComponent<Projectile>();
             projectileObject.Create(spawnPoint, fireDirection, spawnEffect, hitEffect, alignmentProvider);
             return go;
         }
 
-        public static GameObject FireProjectile(UnityEngine.Vector3 spawnPoint, UnityEngine.Vector3 fireDirection, GameObject objectile, GameObject spawnEffect, GameObject hitEffect, IAlignmentProvider alignmentProvider)
+        public static GameObject FireProjectile(UnityEngine.Vector3 spawnPoint, UnityEngine.Vector3 fireDirection, GameObject projectilePrefab, GameObject spawnEffect, GameObject hitEffect, IAlignmentProvider alignmentProvider)
         {
-            GameObject go = UnityEngine.Object.Instantiate(objectile);
+            GameObject go = UnityEngine.Object.Instantiate(projectilePrefab);
             Projectile projectileObject = go.GetComponent<Projectile>();
             projectileObject.Create(spawnPoint, fireDirection, spawnEffect, hitEffect, alignmentProvider);
             projectileObject.Fire();

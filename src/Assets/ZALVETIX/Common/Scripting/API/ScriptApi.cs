@@ -105,9 +105,9 @@ namespace ZALVETIX.Common.Scripting.API
         /// <param name="enabled">True if the  object should have phsyics, false otherwise (so raytrace ignores it)</param>
         public static void SetCollider(GameObject obj, bool enabled)
         {
-            foreach (Collider renderer in obj.GetComponentsInChildren<Collider>())
+            foreach (Collider collider in obj.GetComponentsInChildren<Collider>())
             {
-                renderer.enabled = enabled;
+                collider.enabled = enabled;
             }
         }
 

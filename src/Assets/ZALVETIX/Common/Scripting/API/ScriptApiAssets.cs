@@ -270,26 +270,26 @@ namespace ZALVETIX.Common.Scripting.API
         /// </summary>
         public static void DestroyAssets()
         {
-            var hologramInfo = UnityEngine.Object.FindObjectsOfType<HologramInfo>()
+            var holograms = UnityEngine.Object.FindObjectsOfType<HologramInfo>()
                 .Select(hi => hi.gameObject).ToList();
 
-            while (!hologramInfo.IsEmpty())
+            while (!holograms.IsEmpty())
             {
-                var first = hologramInfo[0];
-                hologramInfo.RemoveAt(0);
+                var first = holograms[0];
+                holograms.RemoveAt(0);
                 UnityEngine.Object.Destroy(first);
             }
 
-            var bunch = UnityEngine.Object.FindObjectOfType<Persistence.Anchor>();
+            var anchor = UnityEngine.Object.FindObjectOfType<Persistence.Anchor>();
             var transforms =
-                bunch.GetComponentsInChildren<Transform>(true)
+                anchor.GetComponentsInChildren<Transform>(true)
                     .Where(ob => ob.GetComponentInParent<PortableMenu>(true) == null && ob.GetComponentInChildren<PortableMenu>(true) == null)
                     .ToArray();
             if (transforms != null)
             {
                 for (var i = 0; i < transforms.Length; i++)
                 {
-                    if (transforms[i] != bunch.transform)
+                    if (transforms[i] != anchor.transform)
                         UnityEngine.Object.Destroy(transforms[i].gameObject);
                 }
             }

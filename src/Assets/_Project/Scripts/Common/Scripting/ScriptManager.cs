@@ -60,7 +60,7 @@ namespace ZALVETIX.Common.Scripting {
         [Zenject.Inject]
         public void InstallDependencies(IProjectLoader projectLoader, ISaveLoadManager saveLoadManager, MenuManager menu, LoadedAssets loadedAssets,
             IPlatformDependentAssetLoader assets, ExhibitBoxFactory boxFactory, InScriptMenuFactory inScriptMenuFactory, GestureManager gestures, PortableMenuFactory portableMenuFactory,
-            PortableMenuItemFactory pmif, ExhibitBoxFactory exhibitBoxFactory) {
+            PortableMenuItemFactory portableMenuItemFactory, ExhibitBoxFactory exhibitBoxFactory) {
             ProjectLoader = projectLoader;
             SaveLoadManager = saveLoadManager;
             _menuManager = menu;
@@ -70,7 +70,7 @@ namespace ZALVETIX.Common.Scripting {
             Gestures = gestures;
             InScriptMenuFactory = inScriptMenuFactory;
             PortableMenuFactory = portableMenuFactory;
-            PortableMenuItemFactory = pmif;
+            PortableMenuItemFactory = portableMenuItemFactory;
             ExhibitBoxFactory = exhibitBoxFactory;
 
             Gestures.AddGameObjectClickListener(this);

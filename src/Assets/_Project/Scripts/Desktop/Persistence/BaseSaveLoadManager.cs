@@ -32,7 +32,7 @@ namespace ZALVETIX.Desktop.Persistence
         public string BasePath;
         public readonly string ScriptsSuffix = "Scripts";
         public readonly string CacheSuffix = "Cache";
-        public readonly string SaveDataSiffux = "Saves";
+        public readonly string SaveDataSuffix = "Saves";
 
         private ExhibitBoxFactory ExhibitBoxFactory { get; set; }
 
@@ -64,7 +64,7 @@ namespace ZALVETIX.Desktop.Persistence
 
             //Cache
             CreateDirectory(BasePath, ScriptsSuffix, ScriptId, CacheSuffix);
-            CreateDirectory(BasePath, ScriptsSuffix, ScriptId, SaveDataSiffux);
+            CreateDirectory(BasePath, ScriptsSuffix, ScriptId, SaveDataSuffix);
             LoadAssetMapping();
 
             //Description
@@ -259,7 +259,7 @@ namespace ZALVETIX.Desktop.Persistence
         {
             if (ScriptId == null && Singleton<ScriptManager>.Instance.ScriptInfo == null)
                 return null;
-            return CreateDirectory(BasePath, ScriptsSuffix, scriptId, SaveDataSiffux);
+            return CreateDirectory(BasePath, ScriptsSuffix, scriptId, SaveDataSuffix);
         }
 
         public string GetScriptCachePath()
