@@ -36,7 +36,6 @@ namespace ZALVETIX.Desktop.UI
             var material = MaterialUtility.GetNewTexturedMaterial(Script.Thumbnail);
             var newHeight = Script.Thumbnail.height * 1.0f / (Script.Thumbnail.width * 1.0f);
             ThumbnailArea.GetComponent<Renderer>().material = material;
-            var thumbnailScale = ThumbnailArea.transform.localScale;
 
             ThumbnailArea.GetComponent<Renderer>().material.SetVector("_TextureScaleOffset", new Vector4(1f, newHeight * 1.0f, 0f, 0f));
         }

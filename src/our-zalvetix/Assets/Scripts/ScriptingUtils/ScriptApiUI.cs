@@ -92,9 +92,7 @@ namespace ZALVETIX.Common.Scripting.API
 
         public static GameObject NewMenu(string title)
         {
-            GameObject go = PortableMenuFactory.Create();
-            PortableMenu menu = go.GetComponent<PortableMenu>();
-            return go;
+            return PortableMenuFactory.Create();
         }
 
         public static void Maximize(GameObject menu)

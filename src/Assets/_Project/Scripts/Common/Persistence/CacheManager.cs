@@ -232,8 +232,7 @@ namespace ZALVETIX.Common.Persistence
                 return false;
             }
             var path = GetFilePath(url) + extension;
-            bool cached = File.Exists(path);
-            return cached;
+            return File.Exists(path);
         }
 
         public string GetFilePath(string url)
@@ -262,7 +261,7 @@ namespace ZALVETIX.Common.Persistence
         {
             MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
             byte[] computedHash = md5.ComputeHash(data);
-            return System.Convert.ToBase64String(computedHash).Replace('/', '_');
+            return Convert.ToBase64String(computedHash).Replace('/', '_');
         }
     }
 }

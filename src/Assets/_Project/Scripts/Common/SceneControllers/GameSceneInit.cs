@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Assets._Project.Scripts.Common.SceneControllers
 {
-    public class GameSceneInit : ZALVETIX.Common.GameObjects.Singleton<GameSceneInit>
+    public class GameSceneInit : Singleton<GameSceneInit>
     {
         public ScriptManager scriptManager;
         public bool runDefaultScript;

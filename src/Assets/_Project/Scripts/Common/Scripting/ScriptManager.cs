@@ -175,7 +175,7 @@ namespace ZALVETIX.Common.Scripting {
 
         IEnumerator RunScript(Script scr, System.Action<Script> callback) {
             var script = new Script();
-            using (var www = new WWW(string.Format("{0}", scr.Url))) {
+            using (var www = new WWW(scr.Url)) {
                 yield return www;
                 string js = www.text;
                 script.Url = scr.Url;
@@ -186,7 +186,7 @@ namespace ZALVETIX.Common.Scripting {
                 script.Includes = scr.Includes;
                 if (scr.Includes != null) {
                     foreach (string includeUrl in scr.Includes) {
-                        using (var include = new WWW(string.Format("{0}", includeUrl))) {
+                        using (var include = new WWW(includeUrl)) {
                             yield return include;
                             string includeJs = include.text;
                             script.Javascript += includeJs;

@@ -134,8 +134,7 @@ namespace ZALVETIX.Desktop.Persistence
                 holograms = items
             };
 
-            string json = null;
-            json = JsonUtility.ToJson(scene);
+            string json = JsonUtility.ToJson(scene);
 
             print(json);
 
@@ -156,9 +155,7 @@ namespace ZALVETIX.Desktop.Persistence
             saveFileName = saveFileName.Replace('\\', '/');
             var jsonString = File.ReadAllText(saveFileName);
 
-            SceneData scene = null;
-
-            scene = JsonUtility.FromJson<SceneData>(jsonString);
+            SceneData scene = JsonUtility.FromJson<SceneData>(jsonString);
 
             var anchor = FindObjectOfType<Anchor>();
             anchor.SetWorldAnchor(scene.centerWorldAnchorName);

@@ -94,9 +94,7 @@ namespace ZALVETIX.Common.Scripting.Loader
 
         private ParserResult ScanImage(Texture2D image)
         {
-            var result = Parser.Decode(image.GetPixels32(), image.width, image.height);
-            return result;
-            
+            return Parser.Decode(image.GetPixels32(), image.width, image.height);
         }
 
         private bool IsScriptRunQRCode(string barCodeValue)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Assets._Project.Scripts.Common.UI;
@@ -154,8 +155,8 @@ namespace ZALVETIX.Common.Scripting
             var scriptObjects = index?.menuItems?.Where(scr => scr.targets.Contains("HoloLens") ||
                              scr.targets.Contains("WindowsMixedReality") ||
                              scr.targets.Contains("Desktop"))?.ToList();
-            var scripts = new System.Collections.Generic.List<Script>();
-            var loadedObjects = new System.Collections.Generic.List<MixModel>();
+            var scripts = new List<Script>();
+            var loadedObjects = new List<MixModel>();
 
             //No menu items is an error condition
             if (scriptObjects == null)
@@ -176,7 +177,7 @@ namespace ZALVETIX.Common.Scripting
                 }
 
                 //Make sure it's a valid script, otherwise skip
-                if (!scriptObject.fileName.Contains("http") && !System.IO.File.Exists(scriptObject.fileName))
+                if (!scriptObject.fileName.Contains("http") && !File.Exists(scriptObject.fileName))
                 {
                     continue;
                 }
@@ -205,7 +206,7 @@ namespace ZALVETIX.Common.Scripting
         /// <param name="assets"></param>
         /// <param name="scriptObjects"></param>
         /// <param name="scripts"></param>
-        private void LoadScriptData(IPlatformDependentAssetLoader assets, System.Collections.Generic.List<MixModel> scriptObjects, System.Collections.Generic.List<Script> scripts)
+        private void LoadScriptData(IPlatformDependentAssetLoader assets, List<MixModel> scriptObjects, List<Script> scripts)
         {
             var s = 0;
             var loadedScripts = 0;
@@ -246,7 +247,7 @@ namespace ZALVETIX.Common.Scripting
             }
         }
 
-        public void Load(System.Collections.Generic.List<Script> scripts)
+        public void Load(List<Script> scripts)
         {
             foreach (var script in scripts)
             {

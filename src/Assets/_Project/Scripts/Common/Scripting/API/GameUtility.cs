@@ -80,7 +80,7 @@ namespace ZALVETIX.Common.Scripting.API
         public static void Rotate(GameObject gameObject, float x, float y, float z)
         {
             var exhibitBox = gameObject.GetComponent<ExhibitBox>();
-            if (gameObject.GetComponent<ExhibitBox>() != null)
+            if (exhibitBox != null)
             {
                 gameObject = exhibitBox.Object;
             }
